@@ -1,0 +1,24 @@
+namespace Cytevia.Dal
+{
+    public class EstadosResultados
+    {
+        public int Id { get; set; }
+        public int Empresa { get; set; }
+        public int Anio { get; set; }
+        public string TipoAnalisis { get; set; }
+        public string IngresosOperacionales { get; set; }
+        public string CostoDeVentas { get; set; }
+        public string UtilidadBruta { get; set; }
+        public string GastosDeAdministracion { get; set; }
+        public string GastosDeComercializacion { get; set; }
+        public string UtilidadOperacional { get; set; }
+        public string IngresosNoOperacionales { get; set; }
+        public string GastosFinancieros { get; set; }
+        public string GastosNoOperacionales { get; set; }
+        public string UtilidadAntesDeImpuestos { get; set; }
+        public string ImpuestoDeRenta { get; set; }
+        public string UtilidadNetaUdi { get; set; }
+    
+        public virtual Empresas Empresas { get; set; }
+    }
+}

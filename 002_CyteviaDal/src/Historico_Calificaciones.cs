@@ -1,0 +1,16 @@
+namespace Cytevia.Dal
+{
+    using System;
+    
+    public class Historico_Calificaciones
+    {
+        public int ID { get; set; }
+        public int ID_Calificaciones { get; set; }
+        public string Id_Estudiante { get; set; }
+        public string Id_Grupo { get; set; }
+        public string SubGrupo { get; set; }
+        public string Calificacion { get; set; }
+        public string Creado_Por { get; set; }
+        public System.DateTime Fecha_Creacion { get; set; }
+    }
+}

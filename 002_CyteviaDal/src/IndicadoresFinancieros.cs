@@ -1,0 +1,27 @@
+namespace Cytevia.Dal
+{
+    public class IndicadoresFinancieros
+    {
+        public int Id { get; set; }
+        public int Empresa { get; set; }
+        public int Anio { get; set; }
+        public string RotacionDeCartera { get; set; }
+        public string RotacionInventarios { get; set; }
+        public string RotacionProveedores { get; set; }
+        public string RazonCorriente { get; set; }
+        public string PruebaAcida { get; set; }
+        public string CapitalDeTrabajo { get; set; }
+        public string NivelDeEndeudamiento { get; set; }
+        public string CrecimientoVentas { get; set; }
+        public string CrecimientoUtilidad { get; set; }
+        public string MargenDeUtilidad { get; set; }
+        public string RentabilidadDelActivo { get; set; }
+        public string RentabilidadDelPatrimonio { get; set; }
+        public string CoberturaDeIntereses { get; set; }
+        public string Gao { get; set; }
+        public string Gaf { get; set; }
+        public string Gat { get; set; }
+    
+        public virtual Empresas Empresas { get; set; }
+    }
+}

@@ -1,0 +1,58 @@
+namespace Cytevia.Dal
+{
+    public partial class Sp_EstadosFinancieros_Select_Result
+    {
+        /// <summary>
+        /// One balance sheet row per company, year and variation type. Every amount is a string, so
+        /// callers must parse it before doing arithmetic.
+        /// </summary>
+        public int Id { get; set; }
+        public int Empresa { get; set; }
+        /// <summary>
+        /// This matches the tipoVariacion filter passed to Sp_EstadosFinancieros_Select.
+        /// </summary>
+        public string TipoVariacion { get; set; }
+        public int Anio { get; set; }
+        /// <summary>
+        /// Amounts are kept exactly as the procedure formats them. This class enforces no numeric
+        /// or culture rule.
+        /// </summary>
+        public string Disponible { get; set; }
+        public string InversionesCP { get; set; }
+        public string DeudoresCP { get; set; }
+        public string InventariosCP { get; set; }
+        public string OtrosActivosCp { get; set; }
+        public string TotalActivoCorriente { get; set; }
+        public string InversionesLp { get; set; }
+        public string DeudoresLp { get; set; }
+        public string PropiedadesPlantaYEquipo { get; set; }
+        public string OtrosActivosLp { get; set; }
+        public string TotalActivoNoCorriente { get; set; }
+        /// <summary>
+        /// The procedure supplies the totals. They are not recomputed here, so nothing guarantees
+        /// that the parts add up to them.
+        /// </summary>
+        public string TotalActivo { get; set; }
+        public string ObligacionesBancarias { get; set; }
+        public string Proveedores { get; set; }
+        public string OtrosPasivosCp { get; set; }
+        public string ObligacionesLaboralesCp { get; set; }
+        public string EstimadosYProvisionesCp { get; set; }
+        public string TotalPasivoCorriente { get; set; }
+        public string ObligacionesFinancieras { get; set; }
+        public string CtasXPagarLp { get; set; }
+        public string EstimadosYProvisionesLp { get; set; }
+        public string OtrosPasivosLp { get; set; }
+        public string TotalPasivoNoCorriente { get; set; }
+        public string TotalPasivo { get; set; }
+        public string CapitalSocial { get; set; }
+        public string SuperavitDeCapital { get; set; }
+        public string Reservas { get; set; }
+        public string RevalorizacionDelPatrimonio { get; set; }
+        public string UtilidadesDelEjercicio { get; set; }
+        public string UtilidadesRetenidas { get; set; }
+        public string SuperavitPorValorizaciones { get; set; }
+        public string TotalPatrimonio { get; set; }
+        public string TotalPasivoYPatrimonio { get; set; }
+    }
+}

@@ -1,0 +1,444 @@
+using Cytevia.Dal.JuegoGerencialFinanciero;
+using Cytevia.Dto.JuegoGerencialFinanciero;
+using Cytevia.Transversal.Helpers;
+using Cytevia.Transversal.Helpers.Excel;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+using System.Web.UI.HtmlControls;
+using Cytevia.Transversal.Entidades;
+
+namespace Cytevia.Bl.JuegoGerencialFinanciero
+{
+    public partial class JuegoGerencialFinancieroBl : IJuegoGerencialFinancieroBl
+    {
+        /// <summary>
+        /// Gets the cash flow.
+        /// </summary>
+        /// <param name="lastClosures">The last closures.</param>
+        /// <param name="plays">The plays.</param>
+        /// <param name="projections">The projections.</param>
+        /// <returns></returns>
+        private FlujoCajaDto GetCashFlow(List<UltimoCierreDto> lastClosures,List<JugadaGerencialDto> plays,
+            ProyeccionesGerencialDto projections)
+        {
+            var result = new FlujoCajaDto {
+                
+            };
+
+            //método encargado de calcular el flujo de caja
+            for (var i = 1; i <= 8; i++)
+            {
+                // A closure is used only when the list has at least i entries, its entry i-1 is
+                // non-null, and some entry has NumeroJugada == i; the match is searched by number,
+                // not taken from index i-1. A null lastClosures throws on Count before the
+                // null-conditional is reached.
+                UltimoCierreDto lastClosure =lastClosures.Count >= i ? (lastClosures?[i-1] == null ? null : lastClosures.FirstOrDefault(x => x.NumeroJugada == i)) :null;
+                JugadaGerencialDto play= plays?.FirstOrDefault(x => x.NumeroJugada == i);
+                ProyeccionesGerencialDto projection = projections;
+                decimal
+                    cajaInicial = 0,
+                    ingresos = 0,
+                    ventasContadoLocal = 0,
+                    ventasContadoMexico = 0,
+                    ventasContadoBrasil = 0,
+                    ventasContadoEEUU = 0,
+                    carteraRecaudador = 0,
+                    redencionCDT = 0,
+                    ventaMaquinaria = 0,
+                    prestamoBancario = 0,
+                    colocacionAcciones = 0,
+                    ingresosFinancieros = 0,
+                    egresos = 0,
+                    compraMateriasPrima = 0,
+                    pagoCartera = 0,
+                    manoObra = 0,
+                    gastosVentas = 0,
+                    gastosExportacion = 0,
+                    investigacionDesarrollo = 0,
+                    inversionCalidad = 0,
+                    gastosGenerales = 0,
+                    desarrolloPersonal = 0,
+                    pagoObligaciones = 0,
+                    gastosFinancieros = 0,
+                    compraMaquinaria = 0,
+                    inversionCDTS = 0,
+                    recompraAcciones = 0,
+                    amortizacionDeudas = 0,
+                    pagoSobregiro = 0,
+                    pagoIva = 0,
+                    pagoImpuestoRenta = 0,
+                    pagoDividendos = 0,
+                    cajaFinal = 0;
+                // Any play lacking a closure, a decision or the projections keeps every figure at
+                // zero, yet still adds one entry to each list, so every list in the result always
+                // holds exactly eight values.
+                if (projection != null && play != null && lastClosure != null)
+                {
+                    if (lastClosure.IndicadoresEmpresa == null) lastClosure.IndicadoresEmpresa = new IndicadoresEmpresaDto();
+                    var ultimoCierreFinanciero = lastClosure.EstadosFinancieros;
+                    var estadosFinancierosCyteviaado = projection.EstadosResultados;
+                   
+                    // From the second play on, opening cash comes from lastClosures[0], the first
+                    // closure in the list, not from this play's own closure; only play 1 reads its
+                    // own closure.
+                    cajaInicial = play.NumeroJugada > 1 ? lastClosures[0].EstadosFinancieros.EfectivoEquivalente : ultimoCierreFinanciero.EfectivoEquivalente;
+                    // Local cash sales scale the projected local sale by DescuentoVentas * 5 / 100
+                    // and add 19%; for example a sale of 1000 with DescuentoVentas 10 gives 1000 *
+                    // 0.5 * 1.19 = 595.
+                    ventasContadoLocal = estadosFinancierosCyteviaado.VentaLocal[i - 1] * (play.Finanzas.DescuentoVentas * 5 / 100) * 1.19M;
+                    // Export sales count as cash only when the shipping method for that market is
+                    // exactly "AEREO"; any other value, including a different case, gives zero.
+                    ventasContadoMexico = play.ProduccionLogistica.MetodoEnvioMexico.ValorJugada != "AEREO" ? 0 : estadosFinancierosCyteviaado.VentasMexico[i - 1];
+                    ventasContadoBrasil = play.ProduccionLogistica.MetodoEnvioBrasil.ValorJugada != "AEREO" ? 0 : estadosFinancierosCyteviaado.VentasBrasil[i - 1];
+                    ventasContadoEEUU = play.ProduccionLogistica.MetodoEnvioEstadosUnidos.ValorJugada != "AEREO" ? 0 : estadosFinancierosCyteviaado.VentasEEUU[i - 1];
+                    // Collections take 95% of the four debtor balances of the first closure; for
+                    // example debtors totalling 2000 collect 1900.
+                    carteraRecaudador = (lastClosures[0].EstadosFinancieros.DeudoresLocales + lastClosures[0].EstadosFinancieros.DeudoresMexico
+                        + lastClosures[0].EstadosFinancieros.DeudoresBrasil + lastClosures[0].EstadosFinancieros.DeudoresUSA) * 0.95M;
+                    redencionCDT = lastClosures[0].EstadosFinancieros.ActivosInversion;
+                    // A decision value of zero falls back to ValorInicial, both for units sold and
+                    // for the exchange rate; e.g. 2 units at a rate of 1.5 give 2 * 0.8 * 20000 *
+                    // 1.5 = 48000.
+                    ventaMaquinaria = (play.ProduccionLogistica.VentaMaquinaria.ValorJugada == 0 ? play.ProduccionLogistica.VentaMaquinaria.ValorInicial : play.ProduccionLogistica.VentaMaquinaria.ValorJugada)
+                                      * 0.8M * 20000 * (play.Estimaciones.TRM.ValorJugada == 0 ? play.Estimaciones.TRM.ValorInicial : play.Estimaciones.TRM.ValorJugada);
+                    prestamoBancario = play.Finanzas.PrestamosBancarios;
+                    // Share issue and buyback are priced at this play's closure share price, which
+                    // is zero when IndicadoresEmpresa was missing and has been replaced with a new
+                    // instance above.
+                    colocacionAcciones = play.Finanzas.EmisionAcciones * lastClosure.IndicadoresEmpresa.PrecioAccion;
+                    ingresosFinancieros = estadosFinancierosCyteviaado.RendimientoCDTs[i - 1] + estadosFinancierosCyteviaado.DescuentoCompras[i - 1];
+                    ingresos = ventasContadoLocal + ventasContadoMexico + ventasContadoBrasil + ventasContadoEEUU + carteraRecaudador + redencionCDT + ventaMaquinaria + prestamoBancario +
+                               colocacionAcciones + ingresosFinancieros;
+
+                    // CompraMateriaPrima is a percentage of the projected raw-material cost,
+                    // grossed up by 19%; e.g. cost 1000 at 60 gives 1000 * 0.6 * 1.19 = 714.
+                    compraMateriasPrima =
+                        estadosFinancierosCyteviaado.CostoMateriasPrimas[i - 1] *
+                        (play.Finanzas.CompraMateriaPrima / 100) * 1.19M;
+                    pagoCartera = lastClosures[0].EstadosFinancieros.CuentasPorPagar;
+                    // Labour, selling and administration are paid at 92% of their projected cost;
+                    // the remaining 8% is what the balance sheet carries as labour obligations.
+                    manoObra = estadosFinancierosCyteviaado.ManoObra[i - 1] * 0.92M;
+                    gastosVentas = estadosFinancierosCyteviaado.GastosVentas[i - 1] * 0.92M;
+                    gastosExportacion = estadosFinancierosCyteviaado.GastosExportacion[i - 1];
+                    investigacionDesarrollo = estadosFinancierosCyteviaado.InvestigacionDesarrollo[i - 1];
+                    inversionCalidad = estadosFinancierosCyteviaado.InversionCalidad[i - 1];
+                    gastosGenerales = estadosFinancierosCyteviaado.DireccionAdministracion[i - 1] * 0.92M + estadosFinancierosCyteviaado.MantenimientoInventario[i - 1];
+                    desarrolloPersonal = estadosFinancierosCyteviaado.CapacitacionTalentoHumano[i - 1] + estadosFinancierosCyteviaado.BeneficiosExtracontractuales[i - 1]
+                                         + estadosFinancierosCyteviaado.DesarrolloTalentoHumano[i - 1] + estadosFinancierosCyteviaado.DesarrolloPropuestas[i - 1];
+                    // The loop starts at 1, so i > 0 always holds; labour obligations are paid
+                    // only in plays 1 to 4.
+                    pagoObligaciones = (i > 0 && i < 5) ? lastClosures[0].EstadosFinancieros.ObligacionesLaborales : 0;
+
+                    inversionCDTS = play.Finanzas.InversionCDTs;
+                    recompraAcciones = play.Finanzas.RecompraAcciones * lastClosure.IndicadoresEmpresa.PrecioAccion;
+                    // The annual effective rate is taken from a monthly rate of r/12 with (1 -
+                    // r/12)^-12 - 1; e.g. r = 12 gives 0.99^-12 - 1, about 0.1281, and a quarterly
+                    // rate of about 3.14%.
+                    double tasaEfectivaAnual = Math.Pow(Convert.ToDouble(1 -
+                        ((play.Estimaciones.TasaInteresBancario.ValorJugada == 0 ? play.Estimaciones.TasaInteresBancario.ValorInicial
+                            : play.Estimaciones.TasaInteresBancario.ValorJugada) / 100 / 12)), -12) - 1;
+                    double tasaEfectivaTrimestral =
+                        (Math.Pow(Convert.ToDouble(1 + tasaEfectivaAnual), 0.25) - 1) * 100;
+                    // This quarterly value is the nominal rate over 4 as a fraction; e.g. 12 gives
+                    // 0.03, and the discount form below becomes 0.03 / 0.97 * 100, about 3.09.
+                    decimal tasaEfectivaTrimestralValor =
+                        (play.Estimaciones.TasaInteresBancario.ValorJugada == 0 ? play.Estimaciones.TasaInteresBancario.ValorInicial
+                            : play.Estimaciones.TasaInteresBancario.ValorJugada) / 100 / 4;
+                    decimal tasaEfectivaTrimestralDescuento = tasaEfectivaTrimestralValor / (1 - tasaEfectivaTrimestralValor) * 100;
+
+                    decimal obligacionesBancarias = lastClosures[0].EstadosFinancieros.ObligacionesBancarias + prestamoBancario;
+                    // Despite the name, this value reads the first closure's bank obligations, so
+                    // that balance carries interest twice in the formula below.
+                    decimal obligacionesLaboralesDosUltimosTrimestres =
+                        lastClosures[0].EstadosFinancieros.ObligacionesBancarias;
+                    decimal descuentoFinanciero = estadosFinancierosCyteviaado.DescuentoFinanciero[i - 1];
+                    // On play 1 the financial expense is the closure's bank debt plus new loans
+                    // taken as a whole, not interest; later plays apply the quarterly rate to that
+                    // debt plus the projected financial discount.
+                    gastosFinancieros = play.NumeroJugada == 1 ? ultimoCierreFinanciero.ObligacionesBancarias + play.Finanzas.PrestamosBancarios :
+                        obligacionesBancarias * Convert.ToDecimal(tasaEfectivaTrimestral / 100) +
+                        obligacionesLaboralesDosUltimosTrimestres * Convert.ToDecimal(tasaEfectivaTrimestral / 100) +
+                        descuentoFinanciero;
+                    decimal descuentoVentaslocal = ventasContadoLocal * (play.Finanzas.DescuentoVentas / 100);
+                    decimal descuentoVentasMexico = ventasContadoMexico * (play.Finanzas.DescuentoVentas / 100);
+                    decimal descuentoVentasBrasil = ventasContadoBrasil * (play.Finanzas.DescuentoVentas / 100);
+                    decimal descuentoVentasEEUU = ventasContadoEEUU * (play.Finanzas.DescuentoVentas / 100);
+                    decimal descuentoVentasTotal = descuentoVentaslocal + descuentoVentasMexico + descuentoVentasBrasil + descuentoVentasEEUU;
+                    // The exchange rate is scaled by 25000 here but by 20000 in the machinery sale
+                    // above, so the two figures do not share a base.
+                    decimal trm = 25000M * (play.Estimaciones.TRM.ValorJugada == 0 ? play.Estimaciones.TRM.ValorInicial
+                        : play.Estimaciones.TRM.ValorJugada);
+                    // Multiplying by zero makes this value always zero, so from play 2 on
+                    // compraMaquinaria is always zero.
+                    decimal ventaMaquinariaValor = trm * (play.ProduccionLogistica.VentaMaquinaria.ValorInicial * 100) * 0;
+                    decimal compraMaquinariaValor = play.ProduccionLogistica.CompraMaquinaria.ValorInicial * 100;
+                    compraMaquinaria = play.NumeroJugada == 1 ? trm * Convert.ToDecimal(tasaEfectivaTrimestral) *
+                        tasaEfectivaTrimestralDescuento + descuentoVentasTotal : compraMaquinariaValor * ventaMaquinariaValor;
+                    // The bank debt plus new loans is amortised in 24 equal parts each play; e.g.
+                    // 2400 gives 100.
+                    amortizacionDeudas = (lastClosures[0].EstadosFinancieros.ObligacionesBancarias + play.Finanzas.PrestamosBancarios) / 24;
+                    pagoIva = lastClosures[0].EstadosFinancieros.Iva;
+                    if (ultimoCierreFinanciero != null) pagoSobregiro = ultimoCierreFinanciero.Sobregiro;
+                    pagoDividendos = play.Finanzas.PagoDividendos;
+
+                    // Income tax paid is never assigned above, so it always adds zero to outflows.
+                    egresos = compraMateriasPrima + pagoCartera + manoObra + gastosVentas + gastosExportacion + investigacionDesarrollo +
+                              inversionCalidad + gastosGenerales + desarrolloPersonal + pagoObligaciones + gastosFinancieros + compraMaquinaria +
+                              inversionCDTS + recompraAcciones + amortizacionDeudas + pagoSobregiro + pagoIva + pagoImpuestoRenta + pagoDividendos;
+
+                    // Closing cash may be negative; the balance sheet turns a negative value into
+                    // overdraft and shows cash as zero.
+                    cajaFinal = cajaInicial + ingresos - egresos;
+                }
+                
+                result.CajaInicial.Add(cajaInicial);
+                result.Ingresos.Add(ingresos);
+                result.VentasContadoLocal.Add(ventasContadoLocal);
+                result.VentasContadoMexico.Add(ventasContadoMexico);
+                result.VentasContadoBrasil.Add(ventasContadoBrasil);
+                result.VentasContadoEEUU.Add(ventasContadoEEUU);
+                result.CarteraRecaudador.Add(carteraRecaudador);
+                result.RedencionCDT.Add(redencionCDT);
+                result.VentaMaquinaria.Add(ventaMaquinaria);
+                result.PrestamoBancario.Add(prestamoBancario);
+                result.ColocacionAcciones.Add(colocacionAcciones);
+                result.IngresosFinancieros.Add(ingresosFinancieros);
+                result.Egresos.Add(egresos);
+                result.CompraMateriasPrima.Add(compraMateriasPrima);
+                result.PagoCartera.Add(pagoCartera);
+                result.ManoObra.Add(manoObra);
+                result.GastosVentas.Add(gastosVentas);
+                result.GastosExportacion.Add(gastosExportacion);
+                result.InvestigacionDesarrollo.Add(investigacionDesarrollo);
+                result.InversionCalidad.Add(inversionCalidad);
+                result.GastosGenerales.Add(gastosGenerales);
+                result.DesarrolloPersonal.Add(desarrolloPersonal);
+                result.PagoObligaciones.Add(pagoObligaciones);
+                result.GastosFinancieros.Add(gastosFinancieros);
+                result.CompraMaquinaria.Add(compraMaquinaria);
+                result.InversionCDTS.Add(inversionCDTS);
+                result.RecompraAcciones.Add(recompraAcciones);
+                result.AmortizacionDeudas.Add(amortizacionDeudas);
+                result.PagoSobregiro.Add(pagoSobregiro);
+                result.PagoIva.Add(pagoIva);
+                result.PagoImpuestoRenta.Add(pagoImpuestoRenta);
+                result.PagoDividendos.Add(pagoDividendos);
+                result.CajaFinal.Add(cajaFinal);
+            }
+
+            return result;
+        }
+
+
+        /// <summary>
+        /// Gets the financial projection.
+        /// </summary>
+        /// <param name="lastClosures">The last closures.</param>
+        /// <param name="plays">The plays.</param>
+        /// <param name="projections"></param>
+        /// <param name="generalInfo"></param>
+        /// <returns></returns>
+        private ProyeccionFinancieraDto GetFinancialProjection(List<UltimoCierreDto> lastClosures, List<JugadaGerencialDto> plays,
+            ProyeccionesGerencialDto projections, InformacionGeneralDto generalInfo)
+        {
+            //método encargado de calcular la proyección financiera
+            var result = new ProyeccionFinancieraDto {};
+            for (int i = 1; i <= 8; i++)
+            {
+                var projection = projections;
+                var play = plays?.FirstOrDefault(x => x.NumeroJugada == i);
+                // The closure is picked with the same rule as in the cash flow: enough entries,
+                // non-null entry i-1 and a matching NumeroJugada.
+                var lastClosure = lastClosures.Count >= i ? (lastClosures?[i-1] == null ? null : lastClosures.FirstOrDefault(x => x.NumeroJugada == i)) : null;
+                decimal
+                    activoCorriente =0,
+                    efectivoEquivalente = 0,
+                    deudoresLocales = 0,
+                    deudoresMexico = 0,
+                    deudoresBrasil = 0,
+                    deudoresUSA = 0,
+                    inventarioProducto = 0,
+                    activosInversion = 0,
+                    activoNoCorriente = 0,
+                    construcciones = 0,
+                    depreciacionAcumulada =0,
+                    maquinaria = 0,
+                    muebles = 0,
+                    totalActivos = 0,
+                    pasivoCorriente = 0,
+                    cuentasPorPagar = 0,
+                    sobregiro = 0,
+                    iva = 0,
+                    impuestoRenta = 0,
+                    pasivoNoCorriente = 0,
+                    obligacionesLaborasles = 0,
+                    provisionImpuestoRenta = 0,
+                    obligacionesFinancieras = 0,
+                    totalPasivos = 0,
+                    capital = 0,
+                    reservaLegalAcumulada = 0,
+                    utilidadEjercicio = 0,
+                    utilidadEjerciciosAnteriores = 0,
+                    totalPatrimonio = 0,
+                    totalPasivoPatrimonio = 0;
+                // Without projections, a decision or a closure the whole balance column stays at
+                // zero, but every list still receives one value, keeping eight entries.
+                if (projection != null && play != null && lastClosure != null)
+                {
+                    var estadosFinancierosCyteviaado = projection.EstadosResultados;
+                    var flujoCajaCyteviaado = projection.FlujoCaja;
+                    var ultimoCierreFinancieroCyteviaado = lastClosure.EstadosFinancieros;
+
+                    // projection.FlujoCaja is read from the projections passed in, not from the
+                    // result of GetCashFlow, so both must already agree.
+                    efectivoEquivalente = flujoCajaCyteviaado.CajaFinal[i - 1] < 0 ? 0M : flujoCajaCyteviaado.CajaFinal[i - 1];
+                    //deudoresLocales se calcula teniendo en cuenta estos cuatro campos (que aparecen en los cálculos):
+                    //1. ventaLocal pertenece a los estados financieros cyteviaados
+                    //2. ventaContadoLocal pertenece al flujo de caja cyteviaado
+                    //3. deudoresLocales, deudoresMexico, deudoresBrasil, y deudoresUSA pertenecen al último cierre financiero
+                    //4. CarteraRecaudador pertenece al flujo de caja cyteviaado
+                    if (ultimoCierreFinancieroCyteviaado != null)
+                    {
+                        // Local debtors add this quarter's credit sales to previous local, Brazil
+                        // and Mexico balances, less all collections; the US balance is not
+                        // included.
+                        deudoresLocales = estadosFinancierosCyteviaado.VentaLocal[i - 1] - flujoCajaCyteviaado.VentasContadoLocal[i - 1] +
+                                          (lastClosures[0].EstadosFinancieros.DeudoresLocales + ultimoCierreFinancieroCyteviaado.DeudoresBrasil +
+                                           ultimoCierreFinancieroCyteviaado.DeudoresMexico - flujoCajaCyteviaado.CarteraRecaudador[i - 1]);
+                    }
+                    
+                  
+                    deudoresMexico = estadosFinancierosCyteviaado.VentasMexico[i - 1] - flujoCajaCyteviaado.VentasContadoMexico[i - 1];
+                    deudoresBrasil = estadosFinancierosCyteviaado.VentasBrasil[i - 1] - flujoCajaCyteviaado.VentasContadoBrasil[i - 1];
+                    deudoresUSA = estadosFinancierosCyteviaado.VentasEEUU[i - 1] - flujoCajaCyteviaado.VentasContadoEEUU[i - 1];
+                    inventarioProducto = estadosFinancierosCyteviaado.InventarioFinal[i - 1];
+                    activosInversion = play.Finanzas.InversionCDTs;
+                    activoCorriente = efectivoEquivalente + deudoresLocales + deudoresMexico + deudoresUSA + deudoresBrasil + inventarioProducto + activosInversion;
+                    if (ultimoCierreFinancieroCyteviaado != null)
+                    {
+                        construcciones = ultimoCierreFinancieroCyteviaado.Construcciones;
+                        maquinaria = ultimoCierreFinancieroCyteviaado.Maquinaria - flujoCajaCyteviaado.VentaMaquinaria[i - 1];
+                        muebles = ultimoCierreFinancieroCyteviaado.Muebles;
+                    }
+
+                    decimal depreciacionConstrucciones = -lastClosures[0].EstadosFinancieros.DepreciacionConstrucciones -
+                                                         estadosFinancierosCyteviaado.DepreciacionEdificaciones[i - 1];
+                    decimal depreciacionMaquinaria = -lastClosures[0].EstadosFinancieros.DepreciacionMaquinaria -
+                                                     estadosFinancierosCyteviaado.DepreciacionActivos[i - 1];
+                    decimal depreciacionMuebles = -lastClosures[0].EstadosFinancieros.DepreciacionMuebles -
+                                                     estadosFinancierosCyteviaado.DepreciacionMuebles[i - 1];
+                    // Despite its name this holds the gross asset sum; the depreciation figures
+                    // are kept separately and only reduce non-current assets.
+                    depreciacionAcumulada = construcciones + maquinaria + muebles;
+                    activoNoCorriente = construcciones + depreciacionConstrucciones + maquinaria + depreciacionMaquinaria + muebles + depreciacionMuebles;
+                    totalActivos = activoCorriente + activoNoCorriente;
+                    // Payables are the projected raw-material cost less what was paid in cash, so
+                    // a 100% purchase percentage, with its 19% gross-up, leaves a negative
+                    // balance.
+                    cuentasPorPagar = estadosFinancierosCyteviaado.CostoMateriasPrimas[i - 1] - flujoCajaCyteviaado.CompraMateriasPrima[i - 1];
+                    sobregiro = estadosFinancierosCyteviaado.InteresesSobregiro[i - 1];
+                    // Taking 0.19 / 1.19 extracts the VAT embedded in gross amounts; e.g. a net
+                    // base of 1190 yields 190.
+                    iva = (0.19M / 1.19M) * (estadosFinancierosCyteviaado.VentaLocal[i - 1] - estadosFinancierosCyteviaado.CostoMateriasPrimas[i - 1]);
+                    // Play 4 holds the sum of the first four quarterly tax charges, plays 2 and 5
+                    // hold none, and every other play repeats the closure's balance.
+                    if (i == 4)
+                    {
+                        for (int j = 0; j < estadosFinancierosCyteviaado.ImpuestoRenta.Count; j++)
+                        {
+                            if (j < 4) impuestoRenta += estadosFinancierosCyteviaado.ImpuestoRenta[j];
+                        }
+                    }else if (i == 2 || i == 5)
+                    {
+                        impuestoRenta = 0;
+                    }
+                    else if (ultimoCierreFinancieroCyteviaado != null)
+                    {
+                        impuestoRenta = ultimoCierreFinancieroCyteviaado.ImpuestoRenta;
+                    }
+
+                    pasivoCorriente = cuentasPorPagar + sobregiro + iva + impuestoRenta;
+                    obligacionesLaborasles = estadosFinancierosCyteviaado.ManoObra[i - 1] * (Decimal)0.08 +
+                                             estadosFinancierosCyteviaado.GastosVentas[i - 1] * (Decimal)0.08 +
+                                             estadosFinancierosCyteviaado.DireccionAdministracion[i - 1] * (Decimal)0.08;
+                    if (ultimoCierreFinancieroCyteviaado != null)
+                    {
+                        provisionImpuestoRenta = estadosFinancierosCyteviaado.ImpuestoRenta[i - 1] +
+                                                 ultimoCierreFinancieroCyteviaado.ProvisionImpuestoRenta;
+                    }
+
+                    // Here a non-zero ValorInicial wins over ValorJugada, the opposite of the
+                    // fallback used for the other estimates; the rate is divided by 4 here and
+                    // again below.
+                    Decimal tasaInteresTrimestreVencidoSobregiro =
+                        (play.Estimaciones.TasaInteresSobregiro.ValorInicial == 0
+                            ? play.Estimaciones.TasaInteresSobregiro.ValorJugada
+                            : play.Estimaciones.TasaInteresSobregiro.ValorInicial) / 4;
+                    decimal obligacionesBancariasNoVigente = generalInfo.IndicadoresEconomicos.PrecioComercial
+                                                             + lastClosures[0].EstadosFinancieros.ObligacionesBancarias
+                                                             - flujoCajaCyteviaado.AmortizacionDeudas[i - 1];
+                    // A negative closing cash becomes overdraft with interest; e.g. -1000 at a
+                    // rate of 16 gives 1000 * (1 + 4 / 4) = 2000, because the rate is not divided
+                    // by 100.
+                    decimal sobregiroNoVigente = flujoCajaCyteviaado.CajaFinal[i - 1] < 0
+                        ? -flujoCajaCyteviaado.CajaFinal[i - 1] * (1 + tasaInteresTrimestreVencidoSobregiro / 4)
+                        : 0M;
+                    obligacionesFinancieras = obligacionesBancariasNoVigente + sobregiroNoVigente;
+                    pasivoNoCorriente = obligacionesLaborasles + provisionImpuestoRenta + obligacionesFinancieras;
+                    if (ultimoCierreFinancieroCyteviaado != null)
+                    {
+                        capital = ultimoCierreFinancieroCyteviaado.Capital + flujoCajaCyteviaado.ColocacionAcciones[i - 1] -
+                                  flujoCajaCyteviaado.RecompraAcciones[i - 1];
+                    }
+                    // Ten percent of net profit goes to the legal reserve and ninety percent stays
+                    // as profit for the period; e.g. 500 gives 50 and 450.
+                    reservaLegalAcumulada = lastClosures[0].EstadosFinancieros.ReservaLegalAcumulada + estadosFinancierosCyteviaado.UtilidadNeta[i - 1] * (Decimal)0.1;
+                    utilidadEjercicio = estadosFinancierosCyteviaado.UtilidadNeta[i - 1] * (Decimal)0.9;
+                    utilidadEjerciciosAnteriores = lastClosures[0].EstadosFinancieros.UtilidadEjercicio + lastClosures[0].EstadosFinancieros.UtilidadEjerciciosAnteriores -
+                                                   flujoCajaCyteviaado.PagoDividendos[i - 1];
+                    totalPatrimonio = capital + reservaLegalAcumulada + utilidadEjercicio + utilidadEjerciciosAnteriores;
+                    totalPasivos = pasivoCorriente + pasivoNoCorriente;
+                    // Assets and liabilities plus equity are computed separately and never
+                    // compared, so the balance sheet is not forced to balance.
+                    totalPasivoPatrimonio = totalPasivos + totalPatrimonio; 
+                }
+                
+                result.ActivoCorriente.Add(activoCorriente);
+                result.EfectivoEquivalente.Add(efectivoEquivalente);
+                result.DeudoresLocales.Add(deudoresLocales);
+                result.DeudoresMexico.Add(deudoresMexico);
+                result.DeudoresBrasil.Add(deudoresBrasil);
+                result.DeudoresUSA.Add(deudoresUSA);
+                result.InventarioProducto.Add(inventarioProducto);
+                result.ActivosInversion.Add(activosInversion);
+                result.ActivoNoCorriente.Add(activoNoCorriente);
+                result.Construcciones.Add(construcciones);
+                result.DepreciacionAcumulada.Add(depreciacionAcumulada);
+                result.Maquinaria.Add(maquinaria);
+                result.Muebles.Add(muebles);
+                result.TotalActivos.Add(totalActivos);
+                result.PasivoCorriente.Add(pasivoCorriente);
+                result.CuentasPorPagar.Add(cuentasPorPagar);
+                result.Sobregiro.Add(sobregiro);
+                result.Iva.Add(iva);
+                result.ImpuestoRenta.Add(impuestoRenta);
+                result.PasivoNoCorriente.Add(pasivoNoCorriente);
+                result.ObligacionesLaborales.Add(obligacionesLaborasles);
+                result.ProvisionImpuestoRenta.Add(provisionImpuestoRenta);
+                result.ObligacionesFinancieras.Add(obligacionesFinancieras);
+                result.TotalPasivos.Add(totalPasivos);
+                result.Capital.Add(capital);
+                result.ReservaLegalAcumulada.Add(reservaLegalAcumulada);
+                result.UtilidadEjercicio.Add(utilidadEjercicio);
+                result.UtilidadEjerciciosAnteriores.Add(utilidadEjerciciosAnteriores);
+                result.TotalPatrimonio.Add(totalPatrimonio);
+                result.TotalPasivoPatrimonio.Add(totalPasivoPatrimonio);
+            }
+
+            return result;
+        }
+    }
+}
