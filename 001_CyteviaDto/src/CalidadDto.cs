@@ -1,4 +1,3 @@
-using Cytevia.Dominio.Entidad;
 using System;
 using System.Collections.Generic;
 

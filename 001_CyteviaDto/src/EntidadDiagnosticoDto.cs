@@ -1,4 +1,3 @@
-using Cytevia.Dominio.Entidad;
 using System.Collections.Generic;
 
 namespace Cytevia.Dto

@@ -9,7 +9,7 @@ namespace Cytevia.Dal
 {
     public class GenericDal
     {
-        public DatosUserDto ExistUser(int idSimulator, string idUser, string idSeccion, bool grupal)
+        public DatosUserDto ExistUser(int idSimulator, string idUser, string idSeccion = null, bool grupal = false)
         {
             using (var context = new SimuladoresEntities())
             {
@@ -227,7 +227,7 @@ namespace Cytevia.Dal
             }
         }
 
-        public EstructuJsonGrupoDto SelectJsonGrupo(string idGrupo, int idSimulador, string usuarioTutor)
+        public EstructuJsonGrupoDto SelectJsonGrupo(string idGrupo, int idSimulador, string usuarioTutor = null)
         {
             using (var context = new SimuladoresEntities())
             {

@@ -107,7 +107,7 @@ namespace Cytevia.Dal
         /// Result is anything other than "True" or "False" (case-insensitive, surrounding spaces
         /// allowed).
         /// </summary>
-        public RuedaDto SelectInformacionRuedaEstudiante(string idGrupo, bool ? isTutor)
+        public RuedaDto SelectInformacionRuedaEstudiante(string idGrupo, bool ? isTutor = false)
         {
             using (SimuladoresEntities conn = new SimuladoresEntities())
             {              

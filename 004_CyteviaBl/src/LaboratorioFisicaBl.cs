@@ -3,7 +3,6 @@ using OfficeOpenXml;
 using Cytevia.Ado;
 using Cytevia.Dal;
 using Cytevia.Dto;
-using Cytevia.Dto.Enum;
 using System;
 using System.Collections.Generic;
 using System.Web.Caching;

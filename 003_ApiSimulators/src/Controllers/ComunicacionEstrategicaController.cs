@@ -5,7 +5,6 @@ using System.Web.Http;
 using Cytevia.Bl;
 using Cytevia.Dto;
 using Cytevia.Dto.ComunicacionEstrategica;
-using Cytevia.Dto.Constants;
 using ApiSimulators.Utilities;
 
 namespace ApiSimulators.Controllers

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http.Headers;
 using System.Web.Http;
-using System.Web.Http.Cors;
 
 namespace ApiSimulators.Controllers
 {

@@ -8,6 +8,7 @@ using System.Net.Http;
 using System.Text;
 using System.Web;
 using System.Web.Http;
+using ApiSimulators.Utilities;
 
 namespace ApiSimulators.Controllers
 {

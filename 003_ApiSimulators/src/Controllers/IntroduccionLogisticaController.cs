@@ -4,6 +4,7 @@ using Cytevia.Dto.IntroduccionLogistica;
 using System;
 using System.Web;
 using System.Web.Http;
+using ApiSimulators.Utilities;
 
 namespace ApiSimulators.Controllers
 {

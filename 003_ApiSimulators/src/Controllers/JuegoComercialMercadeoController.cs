@@ -4,6 +4,7 @@ using System;
 using System.Linq;
 using System.Text;
 using System.Web.Http;
+using ApiSimulators.Utilities;
 using System.Collections.Generic;
 using Cytevia.Dto.Generic;
 

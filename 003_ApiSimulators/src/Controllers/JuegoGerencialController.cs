@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Web;
 using System.Web.Http;
+using ApiSimulators.Utilities;
 
 namespace ApiSimulators.Controllers
 {

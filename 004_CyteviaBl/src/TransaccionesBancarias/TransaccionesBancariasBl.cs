@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using Cytevia.Dto.TransaccionesBancarias;
+using Jugadas = Cytevia.Dto.TransaccionesBancarias.Jugadas;
 using System.Globalization;
 using Cytevia.Ado;
 using System.Data.SqlClient;

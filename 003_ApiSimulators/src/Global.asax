@@ -1,0 +1,1 @@
+<%@ Application Inherits="ApiSimulators.WebApiApplication" Language="C#" %>
