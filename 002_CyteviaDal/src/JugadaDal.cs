@@ -63,7 +63,7 @@ namespace Cytevia.Dal
                         IdJugada = x.IdJugadaFk,
                         CreadoEn = x.CreadoEn,
                         ModificadoEn = x.ModificadoEn,
-                        ModificadoPor = x.CreadoPor
+                        ModificadoPor = x.ModificadoPor
                     })
                     .ToList();
             }

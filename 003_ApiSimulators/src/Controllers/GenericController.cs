@@ -108,7 +108,7 @@ namespace ApiSimulators.Controllers
             try
             {
                 var exist = _genericBl.ExistUser(idSimulator, idUser, idSeccion, false);
-                if (exist != null)
+                if (exist.DatosVarsJson != null)
                 { 
                     return true;
                 }
