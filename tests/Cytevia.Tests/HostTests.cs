@@ -7,7 +7,7 @@ namespace Cytevia.Tests
     /// <summary>What needs the ASP.NET host, through the program started by scripts/start.sh.</summary>
     public class HostTests
     {
-        private static readonly HttpClient Host = new HttpClient { BaseAddress = new System.Uri("http://127.0.0.1:8080/") };
+        private static readonly HttpClient Host = new HttpClient { BaseAddress = new System.Uri("http://127.0.0.1:" + (System.Environment.GetEnvironmentVariable("PORT") ?? "8080") + "/") };
 
         [Fact]
         public void HelpListsTheRoutesAndShowsOneWithTheBsonSample()
