@@ -65,7 +65,7 @@ namespace Cytevia.Tests
 
         private static JToken Ok((HttpStatusCode Status, string Body) answer)
         {
-            if (answer.Status != HttpStatusCode.OK)
+            if (answer.Status != HttpStatusCode.OK && answer.Status != HttpStatusCode.NoContent)
             {
                 throw new Exception(answer.Status + ": " + answer.Body);
             }

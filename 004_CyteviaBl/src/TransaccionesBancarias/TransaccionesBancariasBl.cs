@@ -1236,7 +1236,7 @@ namespace Cytevia.Bl.TransaccionesBancarias
                         (ParamCorporativo.Where(x => x.valCorporativo == colocacion.corporativo.tasa).FirstOrDefault().valX);
 
                     estadoSituacionFinanciera.Corporativo = (CorporativoICVR / 100)
-                        * ((colocacion.corporativo.tasa / 100) * totalPatrimonio.DineroTotal);
+                        * ((colocacion.corporativo.participacion / 100) * totalPatrimonio.DineroTotal);
 
 
                     fila44.data.Add(new value { id = jugada.numeroJugada, data = estadoSituacionFinanciera.Corporativo });    
@@ -1308,7 +1308,7 @@ namespace Cytevia.Bl.TransaccionesBancarias
 
                     Corporativo CorporativoICV = Corporativo.Where(x => x.valCorporativo == colocacion.corporativo.tasa).FirstOrDefault();
 
-                    estadoSituacionFinanciera.CorporativoIcv = estadoSituacionFinanciera.Corporativo * (colocacion.corporativo.icv / 100);
+                    estadoSituacionFinanciera.CorporativoIcv = estadoSituacionFinanciera.Corporativo * ((CorporativoICV?.valICV ?? 0) / 100);
 
                     fila51.data.Add(new value { id = jugada.numeroJugada, data = estadoSituacionFinanciera.CorporativoIcv });
 
@@ -1342,7 +1342,8 @@ namespace Cytevia.Bl.TransaccionesBancarias
                         + estadoSituacionFinanciera.Corporativo
                         + estadoSituacionFinanciera.Tesoreria
                         + estadoSituacionFinanciera.TarjetasCredito
-                        + estadoSituacionFinanciera.Vivienda;                
+                        + estadoSituacionFinanciera.Vivienda;
+                    fila30.data.Add(new value { id = jugada.numeroJugada, data = estadoSituacionFinanciera.Cartera });
 
                     // ESTADO DE RESULTADO INTEGRAL
 
@@ -1647,7 +1648,7 @@ namespace Cytevia.Bl.TransaccionesBancarias
                 decimal EncajeResult = EncajeCuentas1Result +
                     EncajeCuentas2Result +
                     EncajeCuentas3Result +
-                    (EncajeCuentas4Result / 100);
+                    EncajeCuentas4Result;
 
                 fila28.data.Add(new value { id = jugada.numeroJugada, data = EncajeResult });
 
