@@ -1309,7 +1309,7 @@ namespace Cytevia.Bl
                 {
                     jsonUser.FinishManagement = true;
                 }
-                if (jsonUser.Management != null && Util.SelectTypeComunication(step) == 4)
+                if (jsonUser.Operative != null && Util.SelectTypeComunication(step) == 4)
                 {
                     jsonUser.FinishOperative = true;
                 }
