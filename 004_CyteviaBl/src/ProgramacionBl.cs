@@ -100,7 +100,7 @@ namespace Cytevia.Bl
                         // below throws.
                         var rn = new Random();
                         var random = rn.Next(0, preguntas.Count);
-                        programacionCompleta.PreguntasSeleccionadas[contador].Actividad = preguntas[random];
+                        programacionCompleta.PreguntasSeleccionadas[contador].ID = preguntas[random];
                         contador++;
                     }
                 }

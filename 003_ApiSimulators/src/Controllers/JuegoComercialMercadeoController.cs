@@ -27,7 +27,7 @@ namespace ApiSimulators.Controllers
             try
             {
                 UserDto usuario = _genericController.GetUser(JwtManager.GetPrincipal(Request.Headers.Authorization.Parameter));
-                DatosUserDto datosUser = new DatosUserDto { SimuladorId = simuladorId, IdentAlumno = usuario.Id, Grupo = usuario.Grupo, RolId = usuario.RolId };
+                DatosUserDto datosUser = new DatosUserDto { SimuladorId = simuladorId, IdentAlumno = usuario.Id, Grupo = usuario.Grupo, RolId = usuario.RolId, SubGrupo = usuario.SubGrupo };
                 JuegoComercialMercadeoDto juegocomercialmercadeo = new JuegoComercialMercadeoDto();
                 DatosSimulacionDto datosSimulacion = _juegocomercialmercadeoBl.SelectDatosSimulacion(datosUser, false);
                 juegocomercialmercadeo = Util.GetJsonJuegoComercialMercadeo(datosSimulacion.DatosVarsJson);

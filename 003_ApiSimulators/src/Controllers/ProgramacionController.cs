@@ -33,7 +33,8 @@ namespace ApiSimulators.Controllers
                     SimuladorId = simuladorId,
                     IdentAlumno = user.Id,
                     Grupo = user.Grupo,
-                   RolId = user.RolId
+                   RolId = user.RolId,
+                    SubGrupo = user.SubGrupo
                 };
 
                 var oProgramacionDto = new ProgramacionDto();
@@ -41,7 +42,7 @@ namespace ApiSimulators.Controllers
                 oProgramacionDto = Util.GetJsonProgramacion(datosSimulacion.DatosVarsJson);
                 if (!oProgramacionDto.PreguntasAsignadas)
                 {
-                    _programacionBl.SeleccionDatos(oUserDto);
+                    oProgramacionDto = _programacionBl.SeleccionDatos(oUserDto);
                 }
                 return oProgramacionDto;
             }
