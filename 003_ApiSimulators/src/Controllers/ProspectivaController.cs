@@ -615,7 +615,7 @@ namespace ApiSimulators.Controllers
                     {
                         return Json("Ya se encuentra registrada esta variable");
                     }
-                    int number = listModelWeb.Max(x => x.IdVar);
+                    int number = listModelWeb.Max(x => (int?)x.IdVar) ?? 0;
                     if (number == 30)
                     {
                         return Json("Ya has identificado las treinta tendencias que afectarán a tu negocio en el futuro, ahora en la siguiente etapa debes identificar las diez tendencias clave que definirán tu planeación estratégica.");
