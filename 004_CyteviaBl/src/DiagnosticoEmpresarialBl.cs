@@ -670,7 +670,9 @@ namespace Cytevia.Bl
         {
             try
             {
-                var dataSim = SelectDatosSimulation(dataSimulation).DatosVarsJson;
+                var stored = SelectDatosSimulation(dataSimulation);
+                dataSimulation.PasoId = stored.PasoId;
+                var dataSim = stored.DatosVarsJson;
                 var dataDiagnosticJson = Util.GetDataJsonDiagnostico(dataSim);
 
                 dataDiagnosticJson.BalancedScoreCard = balancedModel;
@@ -690,7 +692,9 @@ namespace Cytevia.Bl
         {
             try
             {
-                var dataSim = SelectDatosSimulation(dataSimulation).DatosVarsJson;
+                var stored = SelectDatosSimulation(dataSimulation);
+                dataSimulation.PasoId = stored.PasoId;
+                var dataSim = stored.DatosVarsJson;
                 var dataDiagnosticJson = Util.GetDataJsonDiagnostico(dataSim);
                 var indicators = dataDiagnosticJson.BalancedScoreCard.IndicadoresAdicionales;
                 // This throws into the catch, returning false, if the scorecard or its
@@ -713,7 +717,9 @@ namespace Cytevia.Bl
         {
             try
             {
-                var dataSim = SelectDatosSimulation(dataSimulation).DatosVarsJson;
+                var stored = SelectDatosSimulation(dataSimulation);
+                dataSimulation.PasoId = stored.PasoId;
+                var dataSim = stored.DatosVarsJson;
                 var dataDiagnosticJson = Util.GetDataJsonDiagnostico(dataSim);
                 var traceList = dataDiagnosticJson.BalancedScoreCard.Seguimientos;
                 // One follow-up is kept per evaluated period. Saving the same period again
