@@ -155,7 +155,11 @@ END //
 
 CREATE PROCEDURE Sp_Jugadas_Insert(IN fechaInicial DATETIME, IN fechaFinal DATETIME, IN Orden INT, IN DineroInicial BIGINT, IN SimuladorId INT)
 BEGIN
-  INSERT INTO Jugadas (FechaInicial, FechaFinal, FechaRegistro, Orden, DineroInicial, SimuladorId) VALUES (fechaInicial, fechaFinal, NOW(), Orden, DineroInicial, SimuladorId);
+  DECLARE registro DATETIME DEFAULT NOW();
+  IF Orden > 1 THEN
+    SELECT COALESCE(MAX(j.FechaRegistro), registro) INTO registro FROM Jugadas j WHERE j.SimuladorId = SimuladorId;
+  END IF;
+  INSERT INTO Jugadas (FechaInicial, FechaFinal, FechaRegistro, Orden, DineroInicial, SimuladorId) VALUES (fechaInicial, fechaFinal, registro, Orden, DineroInicial, SimuladorId);
 END //
 
 CREATE PROCEDURE Sp_Jugadas_Update(IN FechaInicial DATETIME, IN FechaFinal DATETIME, IN FechaRegistro DATETIME, IN SimuladorId INT, IN Orden INT, IN DineroInicial BIGINT)
@@ -177,7 +181,7 @@ END //
 CREATE PROCEDURE Sp_Jugadas_Select(IN SimuladorId INT)
 BEGIN
   SELECT j.DineroInicial, j.Orden, j.FechaFinal FROM Jugadas j
-  WHERE j.SimuladorId = SimuladorId ORDER BY j.Orden;
+  WHERE j.SimuladorId = SimuladorId AND j.FechaFinal >= NOW() ORDER BY j.Orden;
 END //
 
 CREATE PROCEDURE Sp_InsertLogSimuladores(IN `User` VARCHAR(255), IN UserGroup VARCHAR(255), IN IdSimulador INT, IN Json LONGTEXT, IN Error LONGTEXT, IN Message LONGTEXT, IN StackTrace LONGTEXT, IN `Inner` LONGTEXT)

@@ -100,12 +100,12 @@ namespace Cytevia.Bl
         }
 
         /// <summary>
-        /// Resets a group's parameters to the simulator default; a group JSON record must already
-        /// exist because its id is reused.
+        /// Resets a group's parameters to the simulator default; the group JSON record is created
+        /// first when missing, because its id is reused.
         /// </summary>
         public void RestaurarParametrizacion(EstructuJsonGrupoDto input)
         {
-            var jsonGrupo = _genericDal.SelectJsonGrupo(input.IdGrupo, input.IdSimulador, null);
+            var jsonGrupo = SelectJsonSimulador(new DatosUserDto { Grupo = input.IdGrupo, SimuladorId = input.IdSimulador, IdentAlumno = input.CreadoPor });
             var jsonSimulador = _genericDal.SelectJsonByIdSimulator(input.IdSimulador);
 
             input.Id = jsonGrupo.Id;
@@ -160,11 +160,12 @@ namespace Cytevia.Bl
             }
         }
         /// <summary>
-        /// Keeps the group's rounds whose round id equals the simulator id.
+        /// Keeps the group's rounds that are rounds of the simulator.
         /// </summary>
         public List<JugadaGrupoDto> SelectJugadas(string Grupo, int SimuladorId)
         {
-            return _jugadaDal.SelectJugadaGrupo(Grupo).Where(x => x.IdJugada == SimuladorId).ToList();
+            List<int> jugadasSimulador = _jugadaDal.SelectListJugada(SimuladorId).Select(x => x.Id).ToList();
+            return _jugadaDal.SelectJugadaGrupo(Grupo).Where(x => jugadasSimulador.Contains(x.IdJugada)).ToList();
         }
 
         /// <summary>
@@ -247,12 +248,11 @@ namespace Cytevia.Bl
         }
 
         /// <summary>
-        /// The incoming JSON replaces the group's; the group record must exist or the lookup result
-        /// is null and the next line throws.
+        /// The incoming JSON replaces the group's; the group record is created first when missing.
         /// </summary>
         public void ModificarParametrizacionGrupo(EstructuJsonGrupoDto input)
         {
-            var jsonGrupo = _genericDal.SelectJsonGrupo(input.IdGrupo, input.IdSimulador, null);
+            var jsonGrupo = SelectJsonSimulador(new DatosUserDto { Grupo = input.IdGrupo, SimuladorId = input.IdSimulador, IdentAlumno = input.CreadoPor });
 
             input.Id = jsonGrupo.Id;
             input.IdEstructura = jsonGrupo.IdEstructura;

@@ -161,15 +161,14 @@ namespace ApiSimulators.Controllers
 
         [HttpGet]
         [Route("descargarzipestudiante")]
-        public ZipFile DescargarZipEstudiante(int idSimulador, string idUser, string idSeccion)
+        public IHttpActionResult DescargarZipEstudiante(int idSimulador, string idUser, string idSeccion)
         {
             try
             {
                 List<InformeFinalDto> lstInformeFinal = _genericBl.SelectInformeFinal(idSeccion, idSimulador);
-                string carpeta = lstInformeFinal.Find(e => e.IdUsuario == idUser).InformeFinal;
+                string carpeta = lstInformeFinal.Find(e => e.IdUsuario == idUser).Path;
 
                 HttpContext.Current.Response.Clear();
-                HttpContext.Current.Response.BufferOutput = false;
                 HttpContext.Current.Response.ContentType = "application/zip";
                 HttpContext.Current.Response.AddHeader("content-disposition", "attachment; filename=" + idUser + ".zip");
 
@@ -180,8 +179,7 @@ namespace ApiSimulators.Controllers
                     zipFile.Save(HttpContext.Current.Response.OutputStream);
                 }
 
-                HttpContext.Current.Response.Flush();
-                return zipFile;
+                return Ok();
             }
             catch (Exception ex)
             {
