@@ -1,9 +1,10 @@
 namespace Cytevia.Dto
 {
-    /// <summary>Role ids of the learning platform's users (the same ids as ERol).</summary>
+    /// <summary>Role ids that the business classes compare: Estudiante as in ERol; Administrador is
+    /// the role that CalidadController passes (10) for a tutor's test run.</summary>
     public enum RolEnum
     {
-        Administrador = 1,
+        Administrador = 10,
         Estudiante = 5
     }
 

@@ -219,9 +219,9 @@ namespace ApiSimulators.Controllers
                 if (!string.IsNullOrEmpty(input.InformeFinal))
                 {
                     var imageBytes = Convert.FromBase64String(input.InformeFinal);
-                    var path = ConfigurationManager.AppSettings["PathImagesTemporales"] + AppResources.TituloHabilidadesGerenciales + "\\" + user.Grupo + "\\" + user.Id + "\\";
+                    var path = ConfigurationManager.AppSettings["PathImagesTemporales"] + AppResources.TituloHabilidadesGerenciales + "/" + user.Grupo + "/" + user.Id + "/";
                     input.Path = ConfigurationManager.AppSettings["PathUploads"] + path;
-                    var hola = input.Path + "\\" + input.NombreArchivo;
+                    var hola = input.Path + "/" + input.NombreArchivo;
                     if (!IsWithinFolder(input.Path, hola))
                     {
                         return BadRequest();
