@@ -9,45 +9,27 @@ namespace Cytevia.Bl
 {
     /// <summary>
     /// Business rules for the commercial-marketing game: student state, shared products and the
-    /// group's six round dates.
+    /// group's six round dates. The student state, the round dates and the group's students are
+    /// handled as in ProgramacionBl.
     /// </summary>
     public class JuegoComercialMercadeoBl : IJuegoComercialMercadeoBl
     {
         private const int SIMULADORID = 30;
         private const int JUGADAS = 6;
 
+        private readonly ProgramacionBl _programacionBl = new ProgramacionBl();
         private readonly GenericDal _genericDal = new GenericDal();
         private readonly UsuarioAdo _usuarioAdo = new UsuarioAdo();
         private readonly JugadaDal _jugadaDal = new JugadaDal();
 
-        /// <summary>
-        /// Same load-or-create flow as ProgramacionBl: a missing state is seeded from the simulator
-        /// template and read again.
-        /// </summary>
         public DatosSimulacionDto SelectDatosSimulacion(DatosUserDto data, bool primerInicio)
         {
-            var resultado = new DatosSimulacionDto();
-
-            DatosUserDto simulacion = _genericDal.ExistUser(data.SimuladorId, data.IdentAlumno, data.Grupo, false);
-            if (simulacion.DatosVarsJson != null)
-            {
-                resultado.PrimerInicio = primerInicio;
-                resultado.DatosVarsJson = simulacion.DatosVarsJson;
-                resultado.IdSimulacion = simulacion.IdSimulacion;
-                resultado.IdentAlumno = simulacion.IdentAlumno;
-            }
-            else
-            {
-                data.DatosVarsJson = _genericDal.SelectJsonByIdSimulator(data.SimuladorId).JsonData;
-                _genericDal.InsertSimulacion(data);
-                return SelectDatosSimulacion(data, true);
-            }
-            return resultado;
+            return _programacionBl.SelectDatosSimulacion(data, primerInicio);
         }
 
         public void ActualizarSimulacion(DatosUserDto data)
         {
-            _genericDal.UpdateUser(data);
+            _programacionBl.ActualizarSimulacion(data);
         }
 
         /// <summary>
@@ -80,38 +62,17 @@ namespace Cytevia.Bl
 
         public void InsertFechasJugadas(JugadaGrupoDto input)
         {
-            _jugadaDal.InsertJugadaGrupo(input);
+            _programacionBl.InsertFechasJugadas(input);
         }
 
         public void UpdJugadas(JugadaGrupoDto input)
         {
-            _jugadaDal.UpdateJugadaGrupo(input);
+            _programacionBl.UpdJugadas(input);
         }
 
         public List<JugadorDto> SelectGrupoEstudiantes(int idSimulador, string idGrupo)
         {
-            var datos = new List<JugadorDto>();
-            var estudiantes = _usuarioAdo.SelectListUserByGrupo(idGrupo);
-            for (int i = 0; i < estudiantes.Count; i++)
-            {
-                var jugador = new JugadorDto
-                {
-                    Id = estudiantes[i].Id,
-                    Nombre = estudiantes[i].Nombre,
-                    Apellido = estudiantes[i].Apellido,
-                    SubGrupo = estudiantes[i].SubGrupo
-                };
-
-                var simulacion = _genericDal.ExistUser(idSimulador, jugador.Id, null, false);
-                if (simulacion != null)
-                {
-                    jugador.DatosVarsJson = simulacion.DatosVarsJson;
-                    jugador.IdSimulacion = simulacion.IdSimulacion;
-                }
-                datos.Add(jugador);
-            }
-
-            return datos;
+            return _programacionBl.SelectGrupoEstudiantes(idSimulador, idGrupo);
         }
 
         /// <summary>
