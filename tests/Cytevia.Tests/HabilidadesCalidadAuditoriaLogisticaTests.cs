@@ -78,7 +78,7 @@ namespace Cytevia.Tests
             var image = Convert.ToBase64String(Encoding.UTF8.GetBytes("PNG-est3"));
             var saved = Post("saveimagetest", "{\"InformeFinal\":\"" + image + "\",\"NombreArchivo\":\"test1.png\"}");
             var url = (string)JToken.Parse(saved.Content.ReadAsStringAsync().Result)["path"];
-            Assert.EndsWith("/files/uploads/imagenes/HabilidadesGerenciales/G1/est3/test1.png", url);
+            Assert.EndsWith("/files/imagenes/HabilidadesGerenciales/G1/est3/test1.png", url);
             Assert.Equal("[\"data:image/png;base64," + image + "\"]", Post("selectimagetest", JsonConvert.SerializeObject(new[] { url })).Content.ReadAsStringAsync().Result);
 
             Assert.Equal(HttpStatusCode.BadRequest, Post("saveimagetest", "{\"InformeFinal\":\"" + image + "\",\"NombreArchivo\":\"../x.png\"}").StatusCode);
