@@ -406,6 +406,8 @@ namespace ApiSimulators.Controllers
 
                 SeleccionEmpresaEstudiantes empresa = _analisisFinancieroBl.SelectEmpresaGrupo(data);
                 simulacionJson.GrupoEmpresa = empresa.Empresa;
+                data.DatosVarsJson = Util.SetJson(simulacionJson);
+                _analisisFinancieroBl.ActualizarSimulacion(data);
                 model.Estudiantes = empresa.Estudiantes;
 
                 List<string> lista = new List<string>
