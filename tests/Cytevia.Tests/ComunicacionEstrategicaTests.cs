@@ -85,7 +85,7 @@ namespace Cytevia.Tests
             Start("e0000000-0000-0000-0000-000000000004", "est4", new { NombreEmpresa = "Delta" });
             var lista = Api.Get(Url + "listTutoResult?idSimulator=22", Api.Token(Api.Tutor));
             Assert.Equal("Delta", (string)lista.First(r => (string)r["Id_User"] == "est4")["FichaTecnica"]["NombreEmpresa"]);
-            Assert.Equal(JTokenType.Null, lista.First(r => (string)r["Id_User"] == "admin1")["FichaTecnica"].Type);
+            Assert.DoesNotContain(lista, r => (string)r["Id_User"] == "tutor1");
         }
 
         [Fact]

@@ -160,12 +160,14 @@ namespace Cytevia.Tests
         [Fact]
         public void TutorSeesTheStepsOfEachUserOfTheGroup()
         {
-            var admin = Start("admin1", "a0000000-0000-0000-0000-000000000001");
-            Save(admin, 3, new { FactorDiagnosticoDto = Factor(2, "9", "Clientes concentrados", "4", "2") });
             var report = Api.Get(Url + "selectusers?idSimulador=20", Api.Token(Api.Tutor));
-            var icons = report.First(u => (string)u["Nombre"] == "Andrea")["DataEscenario"];
-            Assert.Equal(14, icons.Count());
-            Assert.Equal(3, icons.Count(i => (string)i["Texto"] == "fa fa-check green"));
+            Assert.Equal(new[] { "Elena", "Emilio", "Esteban", "Eva" }, report.Select(u => (string)u["Nombre"]).OrderBy(x => x));
+            foreach (var user in report)
+            {
+                var paso = Convert.ToInt32(Api.Scalar("SELECT COALESCE(MAX(d.PasoId), 0) FROM DataSimulacion d JOIN Usuario u ON u.IdUsuario = d.IdentAlumno WHERE u.Nombre = @n AND d.SimuladorId = 20", ("@n", (string)user["Nombre"])));
+                Assert.Equal(14, user["DataEscenario"].Count());
+                Assert.Equal(paso, user["DataEscenario"].Count(i => (string)i["Texto"] == "fa fa-check green"));
+            }
         }
     }
 }

@@ -16,7 +16,7 @@ namespace Cytevia.Ado
         public List<UserDto> SelectListUserByGrupo(string idGrupo)
         {
             using (var connection = AdoConnection.Open())
-            using (var reader = AdoConnection.Command(connection, SelectUser + "WHERE u.Grupo = @grupo ORDER BY u.SubGrupo, u.IdUsuario", ("@grupo", idGrupo)).ExecuteReader())
+            using (var reader = AdoConnection.Command(connection, SelectUser + "WHERE u.Grupo = @grupo AND u.RolId = 5 ORDER BY u.SubGrupo, u.IdUsuario", ("@grupo", idGrupo)).ExecuteReader())
             {
                 var users = new List<UserDto>();
                 while (reader.Read())
