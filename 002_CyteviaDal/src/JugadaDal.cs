@@ -27,7 +27,7 @@ namespace Cytevia.Dal
             {
                 // Looks up the row by input.Id; IdJugada is not sent, so an update cannot move a
                 // group to another round.
-                var result = Db.Sp_JugadaGrupo_Update(input.Id, input.IdGrupo, input.FechaInicio, input.FechaFin, input.Estado, input.DineroInicial, input.CreadoPor)
+                var result = Db.Sp_JugadaGrupo_Update(input.Id, input.IdGrupo, input.FechaInicio, input.FechaFin, input.Estado, input.DineroInicial, input.ModificadoPor)
                     .FirstOrDefault();
 
                 return !string.IsNullOrEmpty(result) ? bool.Parse(result) : false;

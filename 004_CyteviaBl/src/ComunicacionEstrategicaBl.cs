@@ -219,12 +219,9 @@ namespace Cytevia.Bl
                     var existUser = _genericDal.ExistUser(input.IdSimulador, input.IdUsuario, input.IdSeccion, input.HasGrupal);
                     if (existUser.DatosVarsJson != null)
                     {
-                        // Step 3 maps to management and step 2 to directive. Any other step maps
-                        // to operative. This mapping uses the raw step, while the checks below use
-                        // SelectTypeComunication.
-                        var dataJson = step == 3 ?
+                        var dataJson = Util.SelectTypeComunication(step) == 3 ?
                             Util.GetJsonComunicacionEstrategica(simuData.JsonData).Management
-                            : (step == 2 ?
+                            : (Util.SelectTypeComunication(step) == 2 ?
                                 Util.GetJsonComunicacionEstrategica(simuData.JsonData).Directive :
                                 Util.GetJsonComunicacionEstrategica(simuData.JsonData).Operative);
                         var dataJsonUser = new JComunicacionEstrategicaDto();

@@ -958,13 +958,11 @@ namespace Cytevia.Bl
                 graphic.Cuadrante = "DEFENSIVO";
                 return "DA";
             }
-            else if (x > 0 && y <= 0)
+            else if (x >= 0 && y <= 0)
             {
                 graphic.Cuadrante = "COMPETITIVO";
                 return "FA";
             }
-            // An empty tag matches no strategy group, so the First call in GetGraphicSpace throws
-            // when this is returned.
             return "";
         }
 

@@ -44,6 +44,7 @@ namespace Cytevia.Tests
             Api.Post(Url + "saveformfinish?IdSeccion=2&idSimulator=22&step=2", null, token);
             Assert.True((bool)Api.Get(Url + "getvaliddirectivo?idSimulator=22&step=2", token));
             Assert.Equal(2, (int)Api.Get(Url + "getform?idSimulator=22&step=2", token)[0]["Options"].Single()["Id"]);
+            Assert.Equal(4, (int)Api.Get(Url + "getform?idSimulator=22&step=5", token)[0]["Id"]);
 
             Api.Post(Url + "saveform?IdSeccion=3&idSimulator=22&step=3", new[] { new { Id = 4, IdForm = 2, Options = new[] { new { Id = 2, Value = true } } } }, token);
             var guardado = Stored("est2");

@@ -109,6 +109,9 @@ namespace Cytevia.Tests
             Assert.True((bool)Save(t, 12, new { MatrizSpaceDto = space }));
             var graphic = Api.Get(Url + "getgraphicspace?idSimulator=20", t);
             Assert.Equal(new[] { "AGRESIVO", "Vender en línea" }, new[] { (string)graphic["Cuadrante"], (string)graphic["Estrategias"][0] });
+            foreach (var (cuadrante, promedio) in new[] { (0, 1m), (1, -3m), (2, -1m), (3, 1m) }) { space["Cuadrantes"][cuadrante]["Promedio"] = promedio; }
+            Assert.True((bool)Save(t, 12, new { MatrizSpaceDto = space }));
+            Assert.Equal("COMPETITIVO", (string)Api.Get(Url + "getgraphicspace?idSimulator=20", t)["Cuadrante"]);
 
             var cpe = Api.Get(Url + "getmatrixcpe?idSimulator=20", t);
             Assert.Equal(new[] { "Oportunidades", "Amenazas", "Fortalezas", "Debilidades" }, cpe["Contenedores"].Select(c => (string)c["Nombre"]));

@@ -88,9 +88,9 @@ namespace Cytevia.Tests
 
             Api.Post("api/generic/insertjugadagrupo", new { IdJugada = jugada, IdGrupo = "G9", FechaInicio = "2026-01-01T00:00:00", FechaFin = "2026-01-31T00:00:00", Estado = true, DineroInicial = 1000m, CreadoPor = "tutor1" });
             var creada = Api.Get("api/generic/selectjugadagrupo?idGrupo=G9").Single();
-            Api.Post("api/generic/updatejugadagrupo", new { Id = (int)creada["Id"], IdGrupo = "G9", FechaInicio = "2026-02-01T00:00:00", FechaFin = "2026-02-28T00:00:00", Estado = false, DineroInicial = 500m, CreadoPor = "tutor2" });
+            Api.Post("api/generic/updatejugadagrupo", new { Id = (int)creada["Id"], IdGrupo = "G9", FechaInicio = "2026-02-01T00:00:00", FechaFin = "2026-02-28T00:00:00", Estado = false, DineroInicial = 500m, CreadoPor = "tutor2", ModificadoPor = "admin1" });
             var cambiada = Api.Get("api/generic/selectjugadagrupo?idGrupo=G9").Single();
-            Assert.Equal(new object[] { jugada, false, 500m, "tutor1", "tutor2" }, new object[] { (int)cambiada["IdJugada"], (bool)cambiada["Estado"], (decimal)cambiada["DineroInicial"], (string)cambiada["CreadoPor"], (string)cambiada["ModificadoPor"] });
+            Assert.Equal(new object[] { jugada, false, 500m, "tutor1", "admin1" }, new object[] { (int)cambiada["IdJugada"], (bool)cambiada["Estado"], (decimal)cambiada["DineroInicial"], (string)cambiada["CreadoPor"], (string)cambiada["ModificadoPor"] });
 
             Assert.True((bool)Api.Get("api/generic/deletejugadagrupo?idJugada=" + (int)creada["Id"]));
             Assert.Empty(Api.Get("api/generic/selectjugadagrupo?idGrupo=G9"));
