@@ -37,7 +37,7 @@ namespace Cytevia.Tests
             return new HttpClient(new HttpServer(config)) { BaseAddress = new Uri("http://localhost/") };
         }
 
-        public static (HttpStatusCode Status, string Body) Send(HttpMethod method, string url, object body = null, string token = null, string origin = null)
+        public static (HttpStatusCode Status, string Body) Send(HttpMethod method, string url, object body = null, string token = null, string origin = null, string preflightMethod = null)
         {
             var request = new HttpRequestMessage(method, url);
             if (body != null)
@@ -51,6 +51,11 @@ namespace Cytevia.Tests
             if (origin != null)
             {
                 request.Headers.Add("Origin", origin);
+            }
+            if (preflightMethod != null)
+            {
+                request.Headers.Add("Access-Control-Request-Method", preflightMethod);
+                request.Headers.Add("Access-Control-Request-Headers", "authorization");
             }
             var response = Client.SendAsync(request).Result;
             LastResponse = response;

@@ -151,6 +151,14 @@ namespace Cytevia.Tests
             Assert.Equal("http://localhost:4200", Api.LastResponse.Headers.GetValues("Access-Control-Allow-Origin").Single());
             Api.Send(HttpMethod.Get, "api/generic/getpasossimulador?idSimulador=99", origin: "http://otro.example");
             Assert.False(Api.LastResponse.Headers.Contains("Access-Control-Allow-Origin"));
+
+            Assert.Equal(HttpStatusCode.OK, Api.Send(HttpMethod.Options, "api/generic/getcalificacionesgrupo", origin: "http://localhost:4200", preflightMethod: "GET").Status);
+            Assert.Equal(new[] { "http://localhost:4200", "GET", "authorization" }, new[] { "Origin", "Methods", "Headers" }.Select(h => Api.LastResponse.Headers.GetValues("Access-Control-Allow-" + h).Single()));
+            foreach (var (url, origin) in new[] { ("api/generic/getcalificacionesgrupo", "http://otro.example"), ("api/reporte/getlistsimulador", "http://localhost:4200") })
+            {
+                Api.Send(HttpMethod.Options, url, origin: origin, preflightMethod: "GET");
+                Assert.DoesNotContain(Api.LastResponse.Headers, h => h.Key.StartsWith("Access-Control-"));
+            }
         }
 
         [Fact]
