@@ -26,7 +26,7 @@ namespace Cytevia.Tests
             {
                 SimuladorId = 6, IdentAlumno = alumno, Grupo = "GAF", PasoId = paso,
                 DatosVarsJson = JsonConvert.SerializeObject(answers.Select(a => new { a.Respuesta, Realimentacion = "r", a.Calificacion }))
-            });
+            }, Token);
 
         /// <summary>The correct answer of the question that holds the given words.</summary>
         private static string Correct(JToken questions, string words) => (string)questions.Single(q => ((string)q["Pregunta"]).Contains(words))["RespuestaCorrecta"];
@@ -101,7 +101,7 @@ namespace Cytevia.Tests
             Get("selectpreguntasgaogat", "af-d");
             var json = Stored("af-d");
             json["GrupoEmpresa"] = 2;
-            Api.Post("api/analisisfinanciero/actualizarsimulacion", new { SimuladorId = 6, IdentAlumno = "af-d", Grupo = "GAF", PasoId = 10, DatosVarsJson = json.ToString() });
+            Api.Post("api/analisisfinanciero/actualizarsimulacion", new { SimuladorId = 6, IdentAlumno = "af-d", Grupo = "GAF", PasoId = 10, DatosVarsJson = json.ToString() }, Token);
             Assert.Equal(new[] { 2, 10 }, new[] { (int)Stored("af-d")["GrupoEmpresa"], Paso("af-d") });
 
             Assert.True((bool)Get("finalizarprueba", "af-d", "&guid=" + Api.Student1));
@@ -138,6 +138,7 @@ namespace Cytevia.Tests
         {
             Assert.Equal(HttpStatusCode.Unauthorized, Api.Send(HttpMethod.Get, "api/analisisfinanciero/selectdatossimulacion?simuladorId=6&grupo=GAF&identAlumno=af-e").Status);
             Assert.Equal(HttpStatusCode.InternalServerError, Api.Send(HttpMethod.Get, "api/analisisfinanciero/finalizarprueba?simuladorId=6&grupo=GAF&identAlumno=af-e&guid=nadie", null, Token).Status);
+            Assert.Equal(HttpStatusCode.Unauthorized, Api.Send(HttpMethod.Post, "api/analisisfinanciero/respuestasgaogat", new { SimuladorId = 6, IdentAlumno = "af-e", Grupo = "GAF" }).Status);
             Get("selectdatossimulacion", "af-e");
             Assert.Equal(HttpStatusCode.InternalServerError, Answer("respuestasgaogat", "af-e", 9, ("1", 1)).Status);
             Assert.Null(Api.Scalar("CALL Sp_Respuestas_Select('2', 'Guid', 'Usuario', 2023, NULL)"));

@@ -465,6 +465,7 @@ namespace ApiSimulators.Controllers
         }
         #endregion
         #region POST
+        [JwtAuthentication]
         [HttpPost]
         [Route("respuestasanalisishorizontal")]
         public bool RespuestasAnalisisHorizontal(DatosUserDto data)
@@ -497,6 +498,7 @@ namespace ApiSimulators.Controllers
             }
         }
 
+        [JwtAuthentication]
         [HttpPost]
         [Route("respuestasanalisisvertical")]
         public bool RespuestasAnalisisVertical(DatosUserDto data)
@@ -528,6 +530,7 @@ namespace ApiSimulators.Controllers
             }
         }
 
+        [JwtAuthentication]
         [HttpPost]
         [Route("respuestasindicadoresfinancieros")]
         public bool RespuestasIndicadoresFinancieros(DatosUserDto data)
@@ -559,6 +562,7 @@ namespace ApiSimulators.Controllers
             }
         }
 
+        [JwtAuthentication]
         [HttpPost]
         [Route("respuestasgaogat")]
         public bool RespuestasGaoGat(DatosUserDto data)
@@ -590,6 +594,7 @@ namespace ApiSimulators.Controllers
             }
         }
 
+        [JwtAuthentication]
         [HttpPost]
         [Route("actualizarsimulacion")]
         public bool ActualizarSimulacion(DatosUserDto data)
