@@ -54,7 +54,8 @@ namespace Cytevia.Tests
             Assert.True((bool)Api.Get("api/generic/existsimulacion?idSimulator=99&idUser=est4&idSeccion=G1"));
             Assert.Contains(3, Api.Get("api/generic/selectidspasogroup?idSimulador=99&idGrupo=G1").Select(x => (int)x));
 
-            Api.Post("api/generic/deletesimulation", simulacion);
+            Assert.Equal(HttpStatusCode.Unauthorized, Api.Send(HttpMethod.Post, "api/generic/deletesimulation", simulacion).Status);
+            Api.Post("api/generic/deletesimulation", simulacion, Api.Token(Api.Student1));
             Assert.Equal(0L, Api.Scalar("SELECT COUNT(*) FROM DataSimulacion WHERE IdentAlumno = 'est4' AND SimuladorId = 99"));
             Assert.False((bool)Api.Get("api/generic/existsimulaciondate?idSimulator=99&idUser=est4&idSeccion=G1"));
             Assert.False((bool)Api.Get("api/generic/existsimulacion?idSimulator=99&idUser=est4&idSeccion=G1"));
@@ -92,7 +93,7 @@ namespace Cytevia.Tests
             var cambiada = Api.Get("api/generic/selectjugadagrupo?idGrupo=G9").Single();
             Assert.Equal(new object[] { jugada, false, 500m, "tutor1", "admin1" }, new object[] { (int)cambiada["IdJugada"], (bool)cambiada["Estado"], (decimal)cambiada["DineroInicial"], (string)cambiada["CreadoPor"], (string)cambiada["ModificadoPor"] });
 
-            Assert.True((bool)Api.Get("api/generic/deletejugadagrupo?idJugada=" + (int)creada["Id"]));
+            Assert.True((bool)Api.Get("api/generic/deletejugadagrupo?idJugada=" + (int)creada["Id"], Api.Token(Api.Tutor)));
             Assert.Empty(Api.Get("api/generic/selectjugadagrupo?idGrupo=G9"));
         }
 
@@ -107,8 +108,8 @@ namespace Cytevia.Tests
             Api.Post("api/generic/updatejsongrupo", new { Id = (int)grupo["Id"], IdEstructura = (int)grupo["IdEstructura"], IdGrupo = "G8", JsonData = "{\"g\":2}", ActualizadoPor = "tutor1" });
             Assert.Equal("{\"g\":2}", (string)Api.Get("api/generic/selectjsongrupo?idGrupo=G8&idSimulador=99&usuarioTutor=tutor1")["JsonData"]);
 
-            Assert.True((bool)Api.Get("api/generic/deletejsongrupo?id=" + (int)grupo["Id"]));
-            Assert.False((bool)Api.Get("api/generic/deletejsongrupo?id=" + (int)grupo["Id"]));
+            Assert.True((bool)Api.Get("api/generic/deletejsongrupo?id=" + (int)grupo["Id"], Api.Token(Api.Tutor)));
+            Assert.False((bool)Api.Get("api/generic/deletejsongrupo?id=" + (int)grupo["Id"], Api.Token(Api.Tutor)));
         }
 
         [Fact]

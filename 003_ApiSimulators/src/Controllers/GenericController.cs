@@ -247,7 +247,7 @@ namespace ApiSimulators.Controllers
             }
         }
 
-        [AllowAnonymous]
+        [JwtAuthentication]
         [HttpGet]
         [Route("deletejugadagrupo")]
         public bool DeleteJugadaGrupo(int idJugada)
@@ -277,7 +277,7 @@ namespace ApiSimulators.Controllers
             }
         }
 
-        [AllowAnonymous]
+        [JwtAuthentication]
         [HttpGet]
         [Route("deletejsongrupo")]
         public bool DeleteJsonGrupo(int id)
@@ -292,7 +292,7 @@ namespace ApiSimulators.Controllers
             }
         }
 
-        [AllowAnonymous]
+        [JwtAuthentication]
         [HttpPost]
         [Route("deletesimulation")]
         public IHttpActionResult DeleteSimulation(DatosUserDto model)
