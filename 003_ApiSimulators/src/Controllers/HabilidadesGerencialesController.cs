@@ -256,12 +256,26 @@ namespace ApiSimulators.Controllers
             return Path.GetFullPath(path).StartsWith(root, StringComparison.OrdinalIgnoreCase);
         }
 
+        private static bool IsFileServerUrl(string url)
+        {
+            Uri.TryCreate(ConfigurationManager.AppSettings["UrlFileServer"], UriKind.Absolute, out var server);
+            return server != null && Uri.TryCreate(url, UriKind.Absolute, out var target)
+                && (target.Scheme == Uri.UriSchemeHttp || target.Scheme == Uri.UriSchemeHttps)
+                && string.Equals(target.Host, server.Host, StringComparison.OrdinalIgnoreCase)
+                && target.Port == server.Port;
+        }
+
         private static List<string> Base64Imagen(List<string> model)
         {
             List<string> outPut = new List<string>();
 
             foreach (var i in model.Select(x => x.Replace("\\", "//")))
             {
+                if (!IsFileServerUrl(i))
+                {
+                    throw new ArgumentException("Invalid image address");
+                }
+
                 using (WebClient webClient = new WebClient())
                 {
                     //first convert url to bytes
