@@ -74,6 +74,11 @@ namespace ApiSimulators.Controllers
             try
             {
                 int estado = 0;
+                UserDto usuario = _genericController.GetUser(JwtManager.GetPrincipal(Request.Headers.Authorization.Parameter));
+                if (grupo != usuario.Grupo)
+                {
+                    return estado;
+                }
                 List<JugadaGrupoDto> jugadas = _juegocomercialmercadeoBl.SelectJugadas(grupo);
                 if(jugadas.Count == 6)
                 {
