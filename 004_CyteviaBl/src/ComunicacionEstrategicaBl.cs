@@ -1266,8 +1266,8 @@ namespace Cytevia.Bl
                 var jsonUser = Util.GetJsonComunicacionEstrategicaUser(existUser.DatosVarsJson);
                 if (jsonUser.Operative[0].User.Where(x => x.Id == iduser).FirstOrDefault() == null)
                 {
-                    jsonUser.Operative[0].User.Where(x => x.Id == iduser).FirstOrDefault().Question =
-                     input.Where(x => x.Id != 5554).ToList();
+                    jsonUser.Operative[0].User.Add(new UsersDto { Id = iduser, Question =
+                     input.Where(x => x.Id != 5554).ToList() });
                 }
                 else
                 {

@@ -63,12 +63,13 @@ namespace Cytevia.Tests
             var preguntas = new[] { new { Id = 41, IdForm = 5, Label = "¿Qué informa?" }, new { Id = 5554, IdForm = 5, Label = "marca" } };
             Api.Post(Url + "saveformuser?IdSeccion=4&idSimulator=22&step=2", preguntas, token);
             Assert.Equal(41, (int)Api.Get(Url + "getformoperative?idSimulator=22", token)[0]["User"].First(u => (int)u["Id"] == 2)["Question"].Single()["Id"]);
-            Assert.Equal(HttpStatusCode.InternalServerError, Api.Send(HttpMethod.Post, Url + "saveformuser?IdSeccion=4&idSimulator=22&step=9", preguntas, token).Status);
+            Api.Post(Url + "saveformuser?IdSeccion=4&idSimulator=22&step=9", preguntas, token);
+            Assert.Equal(41, (int)Api.Get(Url + "getformoperative?idSimulator=22", token)[0]["User"].Single(u => (int)u["Id"] == 9)["Question"].Single()["Id"]);
 
             // No management form was saved: finishing the operative stage still counts.
             Api.Post(Url + "saveformfinish?IdSeccion=4&idSimulator=22&step=4", null, token);
             Assert.True((bool)Api.Get(Url + "getvaliddirectivo?idSimulator=22&step=4", token));
-            Assert.Equal(2, Api.Get(Url + "getform?idSimulator=22&step=4", token)[0]["User"].Count());
+            Assert.Equal(3, Api.Get(Url + "getform?idSimulator=22&step=4", token)[0]["User"].Count());
         }
 
         [Fact]
