@@ -51,12 +51,10 @@ namespace Cytevia.Bl
                             // yearly units. Example: 150 * 0.4 / 20 = 3.
                             double? costoGastoFijoTotal = costoGastoFijoMaximo * ventaProducto;
                             double prodcutoUnidadesAnio = producto.UnidadesAnio;
-                            double? costoGastoFijoTotalPorUnidad = costoGastoFijoTotal / prodcutoUnidadesAnio;
-                            // Unlike the rebuild path, zero UnidadesAnio is not guarded here. The
-                            // division yields infinity or NaN, which Math.Round passes through
-                            // into the total and price.
+                            double? costoGastoFijoTotalPorUnidad = prodcutoUnidadesAnio == 0 ? 0 : costoGastoFijoTotal / prodcutoUnidadesAnio;
+                            // As in the rebuild path, zero UnidadesAnio gives a fixed cost of 0.
                             var costoFijoUnidad = Math.Round(costoGastoFijoTotalPorUnidad.Value);
-                            if (jsonEvaluacionFinanciera.EscenarioPesimista.PorcentajeCostoVariable != null)
+                            if (jsonEvaluacionFinanciera.EscenarioPesimista?.PorcentajeCostoVariable != null)
                             {
                                 Convert.ToDouble(jsonEvaluacionFinanciera.EscenarioPesimista.PorcentajeCostoVariable.Where(x => x.Id == item.IdProducto).FirstOrDefault().Porcentaje);
                             }
@@ -96,9 +94,9 @@ namespace Cytevia.Bl
                             var ventaProducto = jsonEvaluacionFinanciera.ListProducto.Find(x => x.Id == item.IdProducto).VentaProducto;
                             double? costoGastoFijoTotal = costoGastoFijoMinimo * ventaProducto;
                             double prodcutoUnidadesAnio = producto.UnidadesAnio;
-                            double? costoGastoFijoTotalPorUnidad = costoGastoFijoTotal / prodcutoUnidadesAnio;
+                            double? costoGastoFijoTotalPorUnidad = prodcutoUnidadesAnio == 0 ? 0 : costoGastoFijoTotal / prodcutoUnidadesAnio;
                             var costoFijoUnidad = Math.Round(costoGastoFijoTotalPorUnidad.Value);
-                            if (jsonEvaluacionFinanciera.EscenarioOptimista.PorcentajeCostoVariable != null)
+                            if (jsonEvaluacionFinanciera.EscenarioOptimista?.PorcentajeCostoVariable != null)
                             {
                                 Convert.ToDouble(jsonEvaluacionFinanciera.EscenarioOptimista.PorcentajeCostoVariable.Where(x => x.Id == item.IdProducto).FirstOrDefault().Porcentaje);
                             }
@@ -136,7 +134,7 @@ namespace Cytevia.Bl
             {
                 // Variable cost per unit is the sum of the first-period variable costs tagged with
                 // this product. A product with none gets 0.
-                double? sumCostoVarita = jsonEvaluacionFinanciera.ListCostoVariable.Where(x => x.IdProducto == item.Id).ToList().Sum(x => x.Periodo1);
+                double? sumCostoVarita = jsonEvaluacionFinanciera.ListCostoVariable?.Where(x => x.IdProducto == item.Id).ToList().Sum(x => x.Periodo1);
                 // Zero yearly units gives a fixed cost of 0, which avoids dividing by zero.
                 double? costoGastoFijoUnidadValue = item.UnidadesAnio == 0 ? 0 : jsonEvaluacionFinanciera.ListCostoGastoFijo.Sum(x => x.Periodo1) * item.VentaProducto / item.UnidadesAnio;
                 // Rebuilt fixed cost keeps two decimals, while the scenario paths round to whole
