@@ -79,14 +79,14 @@ namespace Cytevia.Bl
                             resumenAnioNuevo = this.CalculateResumenAnioNuevo(this.GetListResumenCosto(idSimulator, idUser, idSeccion, idEscenario),
                           evalFinancieraRefDto.EscenarioPesimista.PorcentajeVariablePrecio, idEscenario);
                         }
-                        // A scenario's own unit list is used only when it has more than one entry.
-                        // With zero or one entry, the base units stay in place.
-                        unidadesProducector0 = evalFinancieraRefDto.EscenarioPesimista.ListUnidadesProducto.Count > 1 ?
+                        // A scenario's own unit list is used when it has any entry.
+                        // With no entry, the base units stay in place.
+                        unidadesProducector0 = evalFinancieraRefDto.EscenarioPesimista.ListUnidadesProducto.Count > 0 ?
                             (double)evalFinancieraRefDto.EscenarioPesimista.ListUnidadesProducto[i].Periodo0 : unidadesProducector0;
 
-                        // The same more-than-one rule applies here. Otherwise the price comes from
+                        // The same non-empty rule applies here. Otherwise the price comes from
                         // the summary recalculated with the scenario's price percentage.
-                        resumenAnioNuevoC1 = evalFinancieraRefDto.EscenarioPesimista.ListResumenAnioNuevo.Count > 1
+                        resumenAnioNuevoC1 = evalFinancieraRefDto.EscenarioPesimista.ListResumenAnioNuevo.Count > 0
                             ? evalFinancieraRefDto.EscenarioPesimista.ListResumenAnioNuevo[i].Periodo1
                             : resumenAnioNuevo[i].Periodo1;
                     }
@@ -98,11 +98,11 @@ namespace Cytevia.Bl
                             resumenAnioNuevo = this.CalculateResumenAnioNuevo(this.GetListResumenCosto(idSimulator, idUser, idSeccion, idEscenario),
                             evalFinancieraRefDto.EscenarioOptimista.PorcentajeVariablePrecio, idEscenario);
                         }
-                        unidadesProducector0 = evalFinancieraRefDto.EscenarioOptimista.ListUnidadesProducto.Count > 1
+                        unidadesProducector0 = evalFinancieraRefDto.EscenarioOptimista.ListUnidadesProducto.Count > 0
                             ? (double)evalFinancieraRefDto.EscenarioOptimista.ListUnidadesProducto[i].Periodo0
                             : unidadesProducector0;
 
-                        resumenAnioNuevoC1 = evalFinancieraRefDto.EscenarioOptimista.ListResumenAnioNuevo.Count > 1
+                        resumenAnioNuevoC1 = evalFinancieraRefDto.EscenarioOptimista.ListResumenAnioNuevo.Count > 0
                             ? evalFinancieraRefDto.EscenarioOptimista.ListResumenAnioNuevo[i].Periodo1
                             : resumenAnioNuevo[i].Periodo1;
                     }
@@ -186,13 +186,12 @@ namespace Cytevia.Bl
                         var perPorcCVaridable =
                            Convert.ToDouble(evalFinancieraRefDto.EscenarioPesimista.PorcentajeCostoVariable[i].Porcentaje);
 
-                        // This branch only needs a non-empty scenario unit list (Count() > 0),
-                        // unlike the more-than-one rule used for revenue. When the list is empty,
-                        // r1 still holds base units times base cost, and that product is
-                        // multiplied by the raised cost.
+                        // This branch needs a non-empty scenario unit list (Count() > 0),
+                        // the same rule used for revenue. When the list is empty, the base
+                        // units are multiplied by the raised cost.
                         r1 = evalFinancieraRefDto.EscenarioPesimista.ListUnidadesProducto.Count() > 0
                             ? evalFinancieraRefDto.EscenarioPesimista.ListUnidadesProducto[i].Periodo0
-                            : r1;
+                            : evalFinancieraRefDto.ListUnidadesProducto[i].Periodo0;
 
                         var rd1 = (evalFinancieraRefDto.ListTotalCvu[i].Periodo1 *
                                    (1 + perPorcCVaridable));
@@ -201,7 +200,7 @@ namespace Cytevia.Bl
 
                         r2 = evalFinancieraRefDto.EscenarioPesimista.ListUnidadesProducto.Count() > 0
                             ? evalFinancieraRefDto.EscenarioPesimista.ListUnidadesProducto[i].Periodo1
-                            : r2;
+                            : evalFinancieraRefDto.ListUnidadesProducto[i].Periodo1;
 
                         var rd2 = (evalFinancieraRefDto.ListTotalCvu[i].Periodo2 *
                                    (1 + perPorcCVaridable));
@@ -210,7 +209,7 @@ namespace Cytevia.Bl
 
                         r3 = evalFinancieraRefDto.EscenarioPesimista.ListUnidadesProducto.Count() > 0
                             ? evalFinancieraRefDto.EscenarioPesimista.ListUnidadesProducto[i].Periodo2
-                            : r3;
+                            : evalFinancieraRefDto.ListUnidadesProducto[i].Periodo2;
 
                         var rd3 = (evalFinancieraRefDto.ListTotalCvu[i].Periodo3 *
                                    (1 + perPorcCVaridable));
@@ -219,7 +218,7 @@ namespace Cytevia.Bl
 
                         r4 = evalFinancieraRefDto.EscenarioPesimista.ListUnidadesProducto.Count() > 0
                             ? evalFinancieraRefDto.EscenarioPesimista.ListUnidadesProducto[i].Periodo3
-                            : r4;
+                            : evalFinancieraRefDto.ListUnidadesProducto[i].Periodo3;
 
                         var rd4 = (evalFinancieraRefDto.ListTotalCvu[i].Periodo4 *
                                    (1 + perPorcCVaridable));
@@ -228,7 +227,7 @@ namespace Cytevia.Bl
 
                         r5 = evalFinancieraRefDto.EscenarioPesimista.ListUnidadesProducto.Count() > 0
                             ? evalFinancieraRefDto.EscenarioPesimista.ListUnidadesProducto[i].Periodo4
-                            : r5;
+                            : evalFinancieraRefDto.ListUnidadesProducto[i].Periodo4;
 
                         var rd5 = (evalFinancieraRefDto.ListTotalCvu[i].Periodo5 *
                                    (1 + perPorcCVaridable));
@@ -250,10 +249,10 @@ namespace Cytevia.Bl
                           Convert.ToDouble(evalFinancieraRefDto.EscenarioOptimista.PorcentajeCostoVariable[i].Porcentaje);
 
                         // This uses the same non-empty rule and the same fallback to the base
-                        // product as the pessimistic branch.
+                        // units as the pessimistic branch.
                         r1 = evalFinancieraRefDto.EscenarioOptimista.ListUnidadesProducto.Count() > 0
                             ? evalFinancieraRefDto.EscenarioOptimista.ListUnidadesProducto[i].Periodo0
-                            : r1;
+                            : evalFinancieraRefDto.ListUnidadesProducto[i].Periodo0;
 
                         var rd1 = (evalFinancieraRefDto.ListTotalCvu[i].Periodo1 *
                                    (1 - perPorcCVaridable));
@@ -262,7 +261,7 @@ namespace Cytevia.Bl
 
                         r2 = evalFinancieraRefDto.EscenarioOptimista.ListUnidadesProducto.Count() > 0
                             ? evalFinancieraRefDto.EscenarioOptimista.ListUnidadesProducto[i].Periodo1
-                            : r2;
+                            : evalFinancieraRefDto.ListUnidadesProducto[i].Periodo1;
 
                         var rd2 = (evalFinancieraRefDto.ListTotalCvu[i].Periodo2 *
                                    (1 - perPorcCVaridable));
@@ -271,7 +270,7 @@ namespace Cytevia.Bl
 
                         r3 = evalFinancieraRefDto.EscenarioOptimista.ListUnidadesProducto.Count() > 0
                             ? evalFinancieraRefDto.EscenarioOptimista.ListUnidadesProducto[i].Periodo2
-                            : r3;
+                            : evalFinancieraRefDto.ListUnidadesProducto[i].Periodo2;
 
                         var rd3 = (evalFinancieraRefDto.ListTotalCvu[i].Periodo3 *
                                    (1 - perPorcCVaridable));
@@ -280,7 +279,7 @@ namespace Cytevia.Bl
 
                         r4 = evalFinancieraRefDto.EscenarioOptimista.ListUnidadesProducto.Count() > 0
                             ? evalFinancieraRefDto.EscenarioOptimista.ListUnidadesProducto[i].Periodo3
-                            : r4;
+                            : evalFinancieraRefDto.ListUnidadesProducto[i].Periodo3;
 
                         var rd4 = (evalFinancieraRefDto.ListTotalCvu[i].Periodo4 *
                                    (1 - perPorcCVaridable));
@@ -289,7 +288,7 @@ namespace Cytevia.Bl
 
                         r5 = evalFinancieraRefDto.EscenarioOptimista.ListUnidadesProducto.Count() > 0
                             ? evalFinancieraRefDto.EscenarioOptimista.ListUnidadesProducto[i].Periodo4
-                            : r5;
+                            : evalFinancieraRefDto.ListUnidadesProducto[i].Periodo4;
 
                         var rd5 = (evalFinancieraRefDto.ListTotalCvu[i].Periodo5 *
                                    (1 - perPorcCVaridable));
