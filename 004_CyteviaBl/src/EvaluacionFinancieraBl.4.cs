@@ -138,6 +138,8 @@ namespace Cytevia.Bl
                 {
                     var vEconomica = ProcessVariable(input.ActivoFijo);
                     datosVar.ListActivoFijo.Add(input.ActivoFijo);
+                    if (datosVar.ListDepreciacion == null)
+                        datosVar.ListDepreciacion = ListVariableEconomica;
                     datosVar.ListDepreciacion.Add(vEconomica);
                 }
             }
@@ -372,6 +374,8 @@ namespace Cytevia.Bl
                 case 2:
                     //Obtengo la lista
                     datosVar.ListResumenCosto = GetListResumenCosto(input.IdSimulador, input.IdUsuario, input.IdSeccion, input.Escenario);
+                    if (datosVar.EscenarioPesimista == null)
+                        datosVar.EscenarioPesimista = new EscenarioProbableDto();
                     if (datosVar.EscenarioPesimista.PorcentajeVariablePrecio != null && datosVar.EscenarioPesimista.ListResumenAnioNuevo != null)
                     {
                         datosVar.EscenarioPesimista.ListResumenAnioNuevo = input.ListResumenAnioNuevo.Count > 1 ? input.ListResumenAnioNuevo : CalculateResumenAnioNuevo(datosVar.ListResumenCosto, input.EscenarioPesimista.PorcentajeVariablePrecio, 2);
