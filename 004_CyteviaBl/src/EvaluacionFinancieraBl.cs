@@ -258,8 +258,8 @@ namespace Cytevia.Bl
 			// Produces one row per product and per catalog variable cost. For 2 products and 3
 			// costs, that is 6 rows. Each row comes first from the user's saved costs, then from
 			// ListTotalCvu, and otherwise is a new row seeded with the catalog period values.
-			// ListProducto must be non-null.
-			if (evaluacionUser.ListProducto.Count > 0)
+			// A missing ListProducto yields an empty list.
+			if (evaluacionUser.ListProducto != null && evaluacionUser.ListProducto.Count > 0)
 			{
 				foreach (var pro in evaluacionUser.ListProducto)
 				{
