@@ -26,9 +26,10 @@ namespace Cytevia.Bl
         {
 
             DatosSimulacionDto result = new DatosSimulacionDto();
-            // The stored record is looked up before anything is inserted. The fields copied at the
-            // end come from this lookup, not from the row inserted below.
+            // The stored record is looked up before anything is inserted. On a first start it is
+            // looked up again after the insert, so the fields copied at the end come from the new row.
             DatosUserDto user = _genericDal.ExistUser(data.SimuladorId, data.IdentAlumno, data.Grupo, data.Grupal);
+            bool primerInicio = user.DatosVarsJson == null;
 
             if (user.DatosVarsJson != null)
             {
@@ -40,12 +41,13 @@ namespace Cytevia.Bl
                 // starting state and is stored as a new simulation row.
                 data.DatosVarsJson = _genericDal.SelectJsonByIdSimulator(data.SimuladorId).JsonData;
                 _genericDal.InsertSimulacion(data);
+                user = _genericDal.ExistUser(data.SimuladorId, data.IdentAlumno, data.Grupo, data.Grupal);
                 result.DatosVarsJson = data.DatosVarsJson;
             }
 
             // True exactly when the insert branch ran. On a first start, IdSimulacion, IdentAlumno
-            // and PasoId still come from the lookup made before the insert.
-            result.PrimerInicio = user.DatosVarsJson == null;
+            // and PasoId come from the lookup made after the insert.
+            result.PrimerInicio = primerInicio;
             result.IdSimulacion = user.IdSimulacion;
             result.IdentAlumno = user.IdentAlumno;
             result.PasoId = user.PasoId;
