@@ -56,9 +56,12 @@ namespace Cytevia.Bl
             else
             {
                 data.DatosVarsJson = _genericDal.SelectJsonByIdSimulator(data.SimuladorId).JsonData;
+                if (data.DatosVarsJson == null)
+                {
+                    return output;
+                }
                 _genericDal.InsertSimulacion(data);
-                // Recursion relies on ExistUser now finding the row InsertSimulacion added; if the
-                // insert leaves DatosVarsJson null, this call never ends.
+                // Recursion relies on ExistUser now finding the row InsertSimulacion added.
                 return SelectDatosSimulacion(data, true);
             }
 
