@@ -19,9 +19,8 @@ namespace Cytevia.Bl.JuegoGerencialFinanciero
             if (plays != null)
                 foreach (var p in plays)
                 {
-                    // Fields are overwritten on each pass, so the result depends on list order: a
-                    // later play that does not match replaces values taken from the matching play
-                    // with defaults from the previous estimates and balance sheet.
+                    // Defaults from the previous estimates and balance sheet are used only when
+                    // no play in the list matches the current round.
                     if (p.NumeroJugada == actualPlayNumber)
                     {
                         play.Estimaciones = GetEstimates(p.Estimaciones, true);
@@ -30,13 +29,13 @@ namespace Cytevia.Bl.JuegoGerencialFinanciero
                         play.ProduccionLogistica = GetProductionLogistic(plays, actualPlayNumber);
                         play.TalentoHumano = p.TalentoHumano;
                     }
-                    else
+                    else if (!plays.Any(x => x.NumeroJugada == actualPlayNumber))
                     {
                         play.Estimaciones = GetEstimates(previousEstimates, false);
                         play.Finanzas = GetFinances(financialSituation);
                         // Passes the marketing built on an earlier pass of this loop (or null on
-                        // the first pass), so the player's own entries carry forward only when the
-                        // matching play came earlier in the list.
+                        // the first pass); no matching play exists here, so no player entries
+                        // carry forward.
                         play.Marketing = GetMarketing(infoGame, actualPlayNumber, play.Marketing);
                         play.ProduccionLogistica = GetProductionLogistic(plays, actualPlayNumber);
                         play.TalentoHumano = new TalentoHumanoDto();
@@ -238,8 +237,8 @@ namespace Cytevia.Bl.JuegoGerencialFinanciero
             var projections = estructu.Proyecciones != null ? estructu.Proyecciones : new List<ProyeccionesGerencialDto>();
             var projection = new ProyeccionesGerencialDto();
 
-            // Throws when Jugadas is null, even though the next line guards for null plays.
-            var actualPlay = estructu.Jugadas.Where(x => x.NumeroJugada == actualPlayNumber).FirstOrDefault();
+            // Null when Jugadas is null or holds no play for this round.
+            var actualPlay = estructu.Jugadas?.Where(x => x.NumeroJugada == actualPlayNumber).FirstOrDefault();
             // Uses the current round's play if it is stored, otherwise the previous round's play.
             // An empty play is used only when the list is null.
             var playTotal = plays == null ? new JugadaGerencialDto() : plays.FirstOrDefault(x => x.NumeroJugada == actualPlayNumber) == null ? plays.FirstOrDefault(x => x.NumeroJugada == actualPlayNumber - 1) : plays.FirstOrDefault(x => x.NumeroJugada == actualPlayNumber);
