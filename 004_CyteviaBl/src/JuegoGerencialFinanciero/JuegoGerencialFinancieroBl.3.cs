@@ -124,7 +124,7 @@ namespace Cytevia.Bl.JuegoGerencialFinanciero
                     salesEstimates.InventarioFinal = salesEstimates.ProduccionPeriodo
                                                      * (play.Finanzas.PoliticaInventarios / 100);
                     var totalSales = Math.Min(salesEstimates.ProduccionPeriodo
-                                              - (salesEstimates.InventarioFinal +
+                                              - (salesEstimates.InventarioFinal -
                                                  salesEstimates.InventarioInicial), percents[4]);
                     salesEstimates.VentaReal = new List<decimal>()
                     {
@@ -269,7 +269,7 @@ namespace Cytevia.Bl.JuegoGerencialFinanciero
 
                     //Costo ventas
                     totalProduccionCost = totalAssets + totalRawMatPrice + totalLabours + totalInvestigation +
-                                          totalQuality + totalTaxes + totalInventory;
+                                          totalQuality + totalTaxes - totalInventory;
 
                     //Utilidad bruta
                     totalGrossEarnings = totalProduction - totalProduccionCost;
@@ -354,8 +354,8 @@ namespace Cytevia.Bl.JuegoGerencialFinanciero
                                           : play.Estimaciones.TasaInteresBancario.ValorJugada) / 100 / 12), -12) - 1;
 
                         var trimestralBankInterest = Math.Pow(Convert.ToDouble(1 + bankInterests), 1 / 4.0) - 1;
-                        totalBankInterests = lastClosures[0].EstadosFinancieros.ObligacionesBancarias
-                                             + (salesEstimates.FlujoCaja != null ? salesEstimates.FlujoCaja.PrestamoBancario[i - 1] : 0)
+                        totalBankInterests = (lastClosures[0].EstadosFinancieros.ObligacionesBancarias
+                                             + (salesEstimates.FlujoCaja != null ? salesEstimates.FlujoCaja.PrestamoBancario[i - 1] : 0))
                                              * Convert.ToDecimal(trimestralBankInterest);
 
                         //Intereses sobregiro
