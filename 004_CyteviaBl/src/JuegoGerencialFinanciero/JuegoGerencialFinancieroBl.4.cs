@@ -80,10 +80,9 @@ namespace Cytevia.Bl.JuegoGerencialFinanciero
                     var ultimoCierreFinanciero = lastClosure.EstadosFinancieros;
                     var estadosFinancierosCyteviaado = projection.EstadosResultados;
                    
-                    // From the second play on, opening cash comes from lastClosures[0], the first
-                    // closure in the list, not from this play's own closure; only play 1 reads its
-                    // own closure.
-                    cajaInicial = play.NumeroJugada > 1 ? lastClosures[0].EstadosFinancieros.EfectivoEquivalente : ultimoCierreFinanciero.EfectivoEquivalente;
+                    // From the second play on, opening cash is the previous play's closing cash;
+                    // only play 1 reads its own closure.
+                    cajaInicial = play.NumeroJugada > 1 ? result.CajaFinal[i - 2] : ultimoCierreFinanciero.EfectivoEquivalente;
                     // Local cash sales scale the projected local sale by DescuentoVentas * 5 / 100
                     // and add 19%; for example a sale of 1000 with DescuentoVentas 10 gives 1000 *
                     // 0.5 * 1.19 = 595.
@@ -150,15 +149,14 @@ namespace Cytevia.Bl.JuegoGerencialFinanciero
                     decimal tasaEfectivaTrimestralDescuento = tasaEfectivaTrimestralValor / (1 - tasaEfectivaTrimestralValor) * 100;
 
                     decimal obligacionesBancarias = lastClosures[0].EstadosFinancieros.ObligacionesBancarias + prestamoBancario;
-                    // Despite the name, this value reads the first closure's bank obligations, so
-                    // that balance carries interest twice in the formula below.
+                    // This value reads the first closure's labour obligations.
                     decimal obligacionesLaboralesDosUltimosTrimestres =
-                        lastClosures[0].EstadosFinancieros.ObligacionesBancarias;
+                        lastClosures[0].EstadosFinancieros.ObligacionesLaborales;
                     decimal descuentoFinanciero = estadosFinancierosCyteviaado.DescuentoFinanciero[i - 1];
-                    // On play 1 the financial expense is the closure's bank debt plus new loans
-                    // taken as a whole, not interest; later plays apply the quarterly rate to that
+                    // On play 1 the financial expense is the quarterly interest on the closure's
+                    // bank debt plus new loans; later plays apply the quarterly rate to that
                     // debt plus the projected financial discount.
-                    gastosFinancieros = play.NumeroJugada == 1 ? ultimoCierreFinanciero.ObligacionesBancarias + play.Finanzas.PrestamosBancarios :
+                    gastosFinancieros = play.NumeroJugada == 1 ? (ultimoCierreFinanciero.ObligacionesBancarias + play.Finanzas.PrestamosBancarios) * Convert.ToDecimal(tasaEfectivaTrimestral / 100) :
                         obligacionesBancarias * Convert.ToDecimal(tasaEfectivaTrimestral / 100) +
                         obligacionesLaboralesDosUltimosTrimestres * Convert.ToDecimal(tasaEfectivaTrimestral / 100) +
                         descuentoFinanciero;
@@ -330,9 +328,9 @@ namespace Cytevia.Bl.JuegoGerencialFinanciero
                                                      estadosFinancierosCyteviaado.DepreciacionActivos[i - 1];
                     decimal depreciacionMuebles = -lastClosures[0].EstadosFinancieros.DepreciacionMuebles -
                                                      estadosFinancierosCyteviaado.DepreciacionMuebles[i - 1];
-                    // Despite its name this holds the gross asset sum; the depreciation figures
-                    // are kept separately and only reduce non-current assets.
-                    depreciacionAcumulada = construcciones + maquinaria + muebles;
+                    // This holds the sum of the depreciation figures, which also reduce
+                    // non-current assets.
+                    depreciacionAcumulada = depreciacionConstrucciones + depreciacionMaquinaria + depreciacionMuebles;
                     activoNoCorriente = construcciones + depreciacionConstrucciones + maquinaria + depreciacionMaquinaria + muebles + depreciacionMuebles;
                     totalActivos = activoCorriente + activoNoCorriente;
                     // Payables are the projected raw-material cost less what was paid in cash, so
@@ -370,21 +368,19 @@ namespace Cytevia.Bl.JuegoGerencialFinanciero
                                                  ultimoCierreFinancieroCyteviaado.ProvisionImpuestoRenta;
                     }
 
-                    // Here a non-zero ValorInicial wins over ValorJugada, the opposite of the
-                    // fallback used for the other estimates; the rate is divided by 4 here and
-                    // again below.
+                    // A zero ValorJugada falls back to ValorInicial, as for the other estimates;
+                    // the rate is divided by 4 here and by 100 below.
                     Decimal tasaInteresTrimestreVencidoSobregiro =
-                        (play.Estimaciones.TasaInteresSobregiro.ValorInicial == 0
-                            ? play.Estimaciones.TasaInteresSobregiro.ValorJugada
-                            : play.Estimaciones.TasaInteresSobregiro.ValorInicial) / 4;
+                        (play.Estimaciones.TasaInteresSobregiro.ValorJugada == 0
+                            ? play.Estimaciones.TasaInteresSobregiro.ValorInicial
+                            : play.Estimaciones.TasaInteresSobregiro.ValorJugada) / 4;
                     decimal obligacionesBancariasNoVigente = generalInfo.IndicadoresEconomicos.PrecioComercial
                                                              + lastClosures[0].EstadosFinancieros.ObligacionesBancarias
                                                              - flujoCajaCyteviaado.AmortizacionDeudas[i - 1];
                     // A negative closing cash becomes overdraft with interest; e.g. -1000 at a
-                    // rate of 16 gives 1000 * (1 + 4 / 4) = 2000, because the rate is not divided
-                    // by 100.
+                    // rate of 16 gives 1000 * (1 + 4 / 100) = 1040.
                     decimal sobregiroNoVigente = flujoCajaCyteviaado.CajaFinal[i - 1] < 0
-                        ? -flujoCajaCyteviaado.CajaFinal[i - 1] * (1 + tasaInteresTrimestreVencidoSobregiro / 4)
+                        ? -flujoCajaCyteviaado.CajaFinal[i - 1] * (1 + tasaInteresTrimestreVencidoSobregiro / 100)
                         : 0M;
                     obligacionesFinancieras = obligacionesBancariasNoVigente + sobregiroNoVigente;
                     pasivoNoCorriente = obligacionesLaborasles + provisionImpuestoRenta + obligacionesFinancieras;
