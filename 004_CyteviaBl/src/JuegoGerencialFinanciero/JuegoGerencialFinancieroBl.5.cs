@@ -26,7 +26,7 @@ namespace Cytevia.Bl.JuegoGerencialFinanciero
 
             foreach (var estudiante in students)
             {
-                var jugada = new EstructuraJuegoGerencialDto().Jugadas;
+                var jugada = estruct.Jugadas;
                 // Only rounds numbered up to actualPlay - 2 feed the averages taken over
                 // totalJugadas.
                 var totalJugadas = jugada.Where(p => p.NumeroJugada <= actualPlay - 2).ToList();
