@@ -91,12 +91,12 @@ namespace Cytevia.Bl.JuegoGerencialFinanciero
                         // Takes the price from inicio before this round's price is recomputed two
                         // lines below, so the company indicator holds the previous price.
                         _item.IndicadoresEmpresa.PrecioAccion = inicio.InformacionGeneral.IndicadoresEconomicos.PrecioComercial; 
-                        // Shares in circulation start from a fixed 1,000,000. Buybacks are added
-                        // and issues subtracted, so 50,000 bought back and 20,000 issued gives
-                        // 1,030,000.
-                        _item.InformacionGeneral.IndicadoresEconomicos.AccionesCirculacion = 1000000 + Jugada.Finanzas.RecompraAcciones - Jugada.Finanzas.EmisionAcciones;
+                        // Shares in circulation start from a fixed 1,000,000. Buybacks are subtracted
+                        // and issues added, so 50,000 bought back and 20,000 issued gives
+                        // 970,000.
+                        _item.InformacionGeneral.IndicadoresEconomicos.AccionesCirculacion = 1000000 - Jugada.Finanzas.RecompraAcciones + Jugada.Finanzas.EmisionAcciones;
                         // Must run after TotalPatrimonio (line 76) and AccionesCirculacion are
-                        // set. Example: 2,060,000,000 / 1,030,000 = 2,000 per share.
+                        // set. Example: 1,940,000,000 / 970,000 = 2,000 per share.
                         _item.InformacionGeneral.IndicadoresEconomicos.PrecioComercial = _item.EstadosFinancieros.TotalPatrimonio / _item.InformacionGeneral.IndicadoresEconomicos.AccionesCirculacion;
                         // Machinery and operators are cumulative. Each round adds purchases or
                         // hires to the stored count and subtracts sales or dismissals.
@@ -139,10 +139,10 @@ namespace Cytevia.Bl.JuegoGerencialFinanciero
 
                             // Calcular el atributo de demanda insatisfecha
                             _item.IndicadoresEmpresa.DemandaInsatisfecha = items.Q_ExcedetePorcentual;
-                            if (est.VentasAcumuladas[j] != 0) _item.IndicadoresEmpresa.MargenEbitda = proyeccion.EstadosResultados.UtilidadOperacional[j] + (est.DepreciacionActivosProduccion[j] + est.DepreciacionEdificacionesAcmulada[j] + est.DepreciacionMueblesAcumulada[j]) / est.VentasAcumuladas[j];
-                            _item.IndicadoresEmpresa.MargenNeto = est.UtilidadNeta[j] != 0 ? est.UtilidadNeta[j] / est.Ventas[j] : 0;
+                            if (est.VentasAcumuladas[j] != 0) _item.IndicadoresEmpresa.MargenEbitda = (proyeccion.EstadosResultados.UtilidadOperacional[j] + (est.DepreciacionActivosProduccion[j] + est.DepreciacionEdificacionesAcmulada[j] + est.DepreciacionMueblesAcumulada[j])) / est.VentasAcumuladas[j];
+                            _item.IndicadoresEmpresa.MargenNeto = est.Ventas[j] != 0 ? est.UtilidadNeta[j] / est.Ventas[j] : 0;
                             _item.IndicadoresEmpresa.EndeudamientoTotal = sit.TotalPasivos[j] / sit.TotalActivos[j];
-                            _item.IndicadoresEmpresa.DeudaFinanciera = sit.ObligacionesLaborales[j] / sit.TotalPatrimonio[j];
+                            _item.IndicadoresEmpresa.DeudaFinanciera = sit.ObligacionesBancarias[j] / sit.TotalPatrimonio[j];
                             _item.IndicadoresEmpresa.SaldoFinaldeCaja = flujo.CajaFinal[j];
                             _item.IndicadoresEmpresa.UtilidadAccion = est.UtilidadNeta[j] != 0 ? est.UtilidadNeta[j] / _item.InformacionGeneral.IndicadoresEconomicos.AccionesCirculacion : 0;
 
@@ -313,9 +313,9 @@ namespace Cytevia.Bl.JuegoGerencialFinanciero
                 DatosUserDto data = SelectDatosSimulation(datos.SimuladorId, datos.IdentAlumno, datos.Grupo);
                 var Estructura = Util.GetDataJsonJuegoGerencial(data.DatosVarsJson);
                 // Full figures are computed only when the student has saved data, the last closed
-                // round is not 1, and the saved round count equals that round. Every other student
+                // round is greater than 1, and the saved round count equals that round. Every other student
                 // gets an all-zero row.
-                if (data.DatosVarsJson != null && PlayNumber != 1 && Estructura.Jugadas != null && PlayNumber == Estructura.Jugadas.Count)
+                if (data.DatosVarsJson != null && PlayNumber > 1 && Estructura.Jugadas != null && PlayNumber == Estructura.Jugadas.Count)
                 {
 
                     EstadosResultadosRealesDto resultados = EstadoResultadoReales(Estructura, PlayNumber, Estructura);
