@@ -258,9 +258,12 @@ namespace Cytevia.Bl.JuegoGerencialFinanciero
                     decimal DepreciacionActivosProduccionCalculo = System.Convert.ToDecimal(user.Proyecciones[actualPlayNumber].EstadosResultados.DepreciacionActivos.Aggregate((a, b) => a + b));
                     resultadosWhitGerencia.DepreciacionActivosProduccion.Add(DepreciacionActivosProduccionCalculo);
                     ////Inventario Final
-                    resultadosWhitGerencia.InventarioFinal.Add(System.Convert.ToDecimal(user.Proyecciones[i].EstimacionVentas.InventarioFinal)
-                        * (System.Convert.ToDecimal(user.Proyecciones[actualPlayNumber].EstadosResultados.CostoMateriasPrimas[i]) + System.Convert.ToDecimal(user.Proyecciones[actualPlayNumber].EstadosResultados.ManoObra[i])
-                        + System.Convert.ToDecimal(user.Proyecciones[actualPlayNumber].EstadosResultados.DepreciacionActivos[i])) / System.Convert.ToDecimal(user.Proyecciones[i].EstimacionVentas.ProduccionPeriodo));
+                    if (System.Convert.ToDecimal(user.Proyecciones[i].EstimacionVentas.ProduccionPeriodo) != 0)
+                    {
+                        resultadosWhitGerencia.InventarioFinal.Add(System.Convert.ToDecimal(user.Proyecciones[i].EstimacionVentas.InventarioFinal)
+                            * (System.Convert.ToDecimal(user.Proyecciones[actualPlayNumber].EstadosResultados.CostoMateriasPrimas[i]) + System.Convert.ToDecimal(user.Proyecciones[actualPlayNumber].EstadosResultados.ManoObra[i])
+                            + System.Convert.ToDecimal(user.Proyecciones[actualPlayNumber].EstadosResultados.DepreciacionActivos[i])) / System.Convert.ToDecimal(user.Proyecciones[i].EstimacionVentas.ProduccionPeriodo));
+                    }
 
                     ////Investigacion Desarrollo
                     resultadosWhitGerencia.InvestigacionDesarrollo.Add(System.Convert.ToDecimal(user.Proyecciones[actualPlayNumber].EstadosResultados.InvestigacionDesarrollo[i]));
