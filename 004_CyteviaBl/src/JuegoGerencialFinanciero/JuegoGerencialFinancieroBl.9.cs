@@ -89,10 +89,10 @@ namespace Cytevia.Bl.JuegoGerencialFinanciero
                 // 0.25.
                 param.RankingEva = param.Eva == 0 ? 0 : param.Eva / sumaEva;
                 param.SaldoFinalCaja = item.SaldoFinalCaja;
-                // Only negative cash balances are penalised, and they are divided by the total of
-                // all balances of either sign. For example, balances 200 and -50 give -50 / 150 =
+                // Only negative cash balances are penalised, and they are divided by the size of the
+                // total of all balances of either sign. For example, balances 200 and -50 give -50 / 150 =
                 // -0.333.
-                param.RankingSobregiro = param.SaldoFinalCaja < 0 ? param.SaldoFinalCaja / sumaSobregiro : 0;
+                param.RankingSobregiro = param.SaldoFinalCaja < 0 ? param.SaldoFinalCaja / Math.Abs(sumaSobregiro) : 0;
                 // Weights are 0.5 and 0.1. For example, RankingEva 0.25 and RankingSobregiro
                 // -0.333 give 0.125 - 0.0333 = 0.0917.
                 param.Promedio = (param.RankingEva * Convert.ToDecimal(0.5)) + (param.RankingSobregiro * Convert.ToDecimal(0.1));
