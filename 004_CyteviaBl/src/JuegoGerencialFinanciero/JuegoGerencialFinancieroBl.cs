@@ -428,9 +428,9 @@ namespace Cytevia.Bl.JuegoGerencialFinanciero
         public void savePlay(DatosUserDto dataUser, Jugada play, bool isFinal)
         {
             var json = Util.GetDataJsonGerencial(play.DatosJson);
-            // Sets the flag on the incoming play only; the JSON saved below is re-serialized from
-            // DatosJson, so the flag is not part of it.
+            // Sets the flag on the incoming play and on the JSON saved below.
             play.Finalizada = isFinal;
+            json.Finalizada = isFinal;
 
             dataUser.DatosVarsJson = Util.SetDataToJsonGerencial(json);
 
@@ -542,7 +542,7 @@ namespace Cytevia.Bl.JuegoGerencialFinanciero
                         var df2 = Util.GetDataToJsonEstructureJuegoGerencial(groupJson.JsonData);
                         var scenBase    = df2.EscenariosBase.Where(x => x.Estado).FirstOrDefault();
                         var econCycle = validEconomicCycle(playOnDataBase, jsonAdvanced);
-                        var lastClosures = GetLastClosing(jsonAdvanced.UltimosCierres, scenBase, playOnDataBase,econCycle,df2);
+                        var lastClosures = GetLastClosing(structureAdv.UltimosCierres, scenBase, playOnDataBase,econCycle,df2);
                         // The closing and projections just written are recomputed from the group
                         // parametrization and the stored closings, so the values passed in for
                         // this round are replaced.
