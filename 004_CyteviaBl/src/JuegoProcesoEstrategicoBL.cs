@@ -121,8 +121,8 @@ namespace Cytevia.Bl
 
                 var i = 0;
                 // Closes earlier rounds whose window has passed and whose row was modified before
-                // the current round began. i counts only the rows it updates, so the Id written
-                // comes from the i-th row, not necessarily the row being tested.
+                // the current round began. i counts only the rows it updates, and the Id written
+                // is that of the row being tested.
                 foreach (var row in lastGrupalJugada)
                 {
                     if (Convert.ToDateTime(row.FechaInicio.ToString()) < dateNow &&
@@ -132,7 +132,7 @@ namespace Cytevia.Bl
                     {
                         var jugadaGrupaltemp2 = new JugadaGrupoDto
                         {
-                            Id = lastGrupalJugada[i].Id,
+                            Id = row.Id,
                             IdJugada = value,
                             IdGrupo = dataUser.Grupo,
                             FechaInicio = row.FechaInicio,
@@ -2922,7 +2922,7 @@ namespace Cytevia.Bl
 
         /// <summary>
         /// Stores a case id in the game data and bumps the use count of the active case. The
-        /// student's updated JSON is only set on the passed object and is not saved here.
+        /// student's updated JSON is set on the passed object and saved.
         /// </summary>
         private void AssignCase(ParametrizacionProcesoDto parametrization, DataJuegoDto dataGame, DatosUserDto dataUser)
         {
@@ -2936,6 +2936,7 @@ namespace Cytevia.Bl
                 parametrization.Casos.First(x => x.Activo).VecesAsignado = veces;
 
                 dataUser.DatosVarsJson = Util.SetDataJsonJuego(dataGame);
+                _genericDal.UpdateUser(dataUser);
 
                 var findUser = _genericDal.SelectJsonByIdSimulator(dataUser.SimuladorId);
 
