@@ -269,8 +269,9 @@ namespace Cytevia.Bl
             {
                 var userJson = _genericDal.ExistUser(idSimulador, item.Id);
 
-                // rueda is not reset between students, so a student with empty data still sees the
-                // previous student's list in the checks below.
+                // rueda is reset for each student, so a student with empty data sees an empty
+                // list in the checks below.
+                rueda = new List<RuedaDto>();
                 if (!string.IsNullOrEmpty(userJson.DatosVarsJson))
                     rueda = Util.DeserializeRueda(userJson.DatosVarsJson).Where(x => x.HasLarga == hasLarga && x.Id == IdRueda)
                         .ToList();
@@ -752,9 +753,9 @@ namespace Cytevia.Bl
                 Util.DeserializeRueda(userAlumno.DatosVarsJson).First().VideoIntroduccion;
             result.DiaRueda = rueda.DiaRueda;
             result.Id = rueda.Id;
-            // HasLarga is set to false whenever the round's HasLarga has a value, and to true when
+            // HasLarga takes the round's HasLarga when it has a value, and true when
             // it is null.
-            result.HasLarga = rueda.HasLarga != null ? false : true;
+            result.HasLarga = rueda.HasLarga != null ? rueda.HasLarga.Value : true;
             return result;
         }
 
@@ -1047,7 +1048,7 @@ namespace Cytevia.Bl
                 message.Bcc.Add(new MailAddress("copia@university.example"));
 
                 if (!string.IsNullOrEmpty(EmailTo))
-                    message.To.Add(new MailAddress("tutor@university.example"));
+                    message.To.Add(new MailAddress(EmailTo));
                 else
                     message.To.Add(new MailAddress("tutor@university.example"));
 
@@ -1089,9 +1090,8 @@ namespace Cytevia.Bl
             var ruedaAbierta = _mercadoCapitalDal.SelectInformacionRuedaEstudiante(idSeccion);
             var userAlumno = _genericDal.ExistUser(idSimulator, idUser, idSeccion);
             if (string.IsNullOrEmpty(userAlumno.DatosVarsJson)) return false;
-            // This counts every stored RuedaDto, training and simulation alike, because the list
-            // is not filtered by HasLarga.
-            var cantRuedasJugadas = Util.DeserializeRueda(userAlumno.DatosVarsJson).Count;
+            // This counts only the stored rounds whose HasLarga matches the open round.
+            var cantRuedasJugadas = Util.DeserializeRueda(userAlumno.DatosVarsJson).Count(x => x.HasLarga == ruedaAbierta.HasLarga);
             var validacionfinal = ruedaAbierta.DiaRueda - cantRuedasJugadas;
 
             if (validacionfinal > 3) return false;
@@ -1136,13 +1136,12 @@ namespace Cytevia.Bl
             if (esFechaCierre)
                 for (var i = 0; i < countRueda; i++)
                 {
-                    // AddBusinessDays skips weekends. Dates are compared as dd/MM/yyyy here, but
-                    // VerificarFestivos returns yyyy/MM/dd, so these lists match only if the
-                    // formats agree.
+                    // AddBusinessDays skips weekends. Dates are compared as yyyy/MM/dd, the
+                    // format VerificarFestivos returns.
                     var fecha = i == 0 ? fechaApertura : fechaApertura.AddBusinessDays(i);
                     if (listFestivo != null)
                     {
-                        if (!listFestivo.Contains(fecha.ToString("dd/MM/yyyy")))
+                        if (!listFestivo.Contains(fecha.ToString("yyyy/MM/dd")))
                             listDiasHabiles.Add(fecha.ToString("dd/MM/yyyy"));
                     }
                     else
