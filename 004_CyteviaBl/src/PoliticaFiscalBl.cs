@@ -59,6 +59,7 @@ namespace Cytevia.Bl
             var estudiantes = _usuarioAdo.SelectListUserByGrupo(data.Grupo).Where(x => x.SubGrupo == data.SubGrupo).ToList();
             var estudianteSeleccionar = new SeleccionEmpresaEstudiantes();
             estudianteSeleccionar.Estudiantes = estudiantes;
+            PoliticaFiscalDto politicaCompartida = null;
 
             foreach (var estudiante in estudiantes)
             {
@@ -70,6 +71,7 @@ namespace Cytevia.Bl
                     // insert a row for data.IdentAlumno.
                     var politicaActual = Util.GetJsonPoliticaFiscal(SelectDatosSimulacion(data, false).DatosVarsJson);
                     politicaActual.Valores.Presentacion.LineasProgramaticas = politicaEstudiante.Valores.Presentacion.LineasProgramaticas;
+                    politicaCompartida = politicaEstudiante;
                     data.DatosVarsJson = Util.SetJsonPoliticaFiscal(politicaActual);
                     break;
                 }
@@ -84,6 +86,10 @@ namespace Cytevia.Bl
             if (integracion.Pais == 3)
             {
                 var politicaEstudiante = CreaDatoEstudiantes(data);
+                if (politicaCompartida != null && politicaCompartida.Pais != 3)
+                {
+                    politicaEstudiante.Valores.Presentacion.LineasProgramaticas = politicaCompartida.Valores.Presentacion.LineasProgramaticas;
+                }
                 data.DatosVarsJson = Util.SetJsonPoliticaFiscal(politicaEstudiante);
             }
             _genericDal.UpdateUser(data);
