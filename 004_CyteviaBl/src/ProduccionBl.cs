@@ -96,6 +96,7 @@ namespace Cytevia.Bl
                     dataModel.CalculosPronosticos = dataJsonUser.CalculosPronosticos;
                     dataModel.CalculosPronosticos.ErrorMetrics = null;
                     dataModel.EmpresaId = dataJsonUser.EmpresaId;
+                    dataModel.AleatorioId = dataJsonUser.AleatorioId;
                     dataModel.Nombre = dataJsonUser.Nombre;
                     // A copied history of exactly five years loses its last year. Any other count
                     // is kept as is.
@@ -116,8 +117,8 @@ namespace Cytevia.Bl
                 // any of the three histories.
                 dataModel.AleatorioId = new Random().Next(0, 3);
                 dataModel.HistoricoVentas = GenerarHistoricoVentas(dataModel.AleatorioId);
-                dataModel = CalcularPronosticos(dataModel);
                 dataModel.EmpresaId = empresaId + 1;
+                dataModel = CalcularPronosticos(dataModel);
                 dataModel.Nombre = empresaId == 1 ? "Granja" : empresaId == 0 ? "Autos" : "Textil";
             }
             data.DatosVarsJson = Util.SetJsonSimuladorProduccion(dataModel);
