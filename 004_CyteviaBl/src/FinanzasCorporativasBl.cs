@@ -37,6 +37,10 @@ namespace Cytevia.Bl
                 // below reads it back through ExistUser, so the returned data always comes from
                 // storage.
                 data.DatosVarsJson = _genericDal.SelectJsonByIdSimulator(data.SimuladorId).JsonData;
+                if (data.DatosVarsJson == null)
+                {
+                    return result;
+                }
                 _genericDal.InsertSimulacion(data);
                 return SelectDatosSimulacion(data, true);
             }

@@ -36,6 +36,10 @@ namespace Cytevia.Bl
                 // Seeds the new record with the simulator's template JSON so the recursive read
                 // finds DatosVarsJson filled in.
                 data.DatosVarsJson = _genericDal.SelectJsonByIdSimulator(data.SimuladorId).JsonData;
+                if (data.DatosVarsJson == null)
+                {
+                    return datos;
+                }
                 _genericDal.InsertSimulacion(data);
                 return SelectDatosSimulacion(data, true);
             }

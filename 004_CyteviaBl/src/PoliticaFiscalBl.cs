@@ -37,6 +37,10 @@ namespace Cytevia.Bl
                 // No saved state yet, so the simulator's default JSON becomes the student's
                 // initial data.
                 data.DatosVarsJson = _genericDal.SelectJsonByIdSimulator(data.SimuladorId).JsonData;
+                if (data.DatosVarsJson == null)
+                {
+                    return resultado;
+                }
                 _genericDal.InsertSimulacion(data);
                // The recursion ends only if the inserted row is found with non-null data by the
                // next ExistUser call.

@@ -39,6 +39,10 @@ namespace Cytevia.Bl
             else
             {
                 data.DatosVarsJson = _genericDal.SelectJsonByIdSimulator(data.SimuladorId).JsonData;
+                if (data.DatosVarsJson == null)
+                {
+                    return resultado;
+                }
                 _genericDal.InsertSimulacion(data);
                 return SelectDatosSimulacion(data, true);
             }
