@@ -29,6 +29,7 @@ namespace Cytevia.Bl
         {
             var value = new DatosSimulacionDto();
             var simulacionIndustrialData = _genericDal.ExistUser(data.SimuladorId, data.IdentAlumno, data.Grupo, data.Grupal);
+            value.PrimerInicio = simulacionIndustrialData.DatosVarsJson == null;
             if (simulacionIndustrialData.DatosVarsJson != null)
             {
                 value.DatosVarsJson = simulacionIndustrialData.DatosVarsJson;
@@ -37,12 +38,11 @@ namespace Cytevia.Bl
             {
                 data.DatosVarsJson = GetEstructJson(data.Grupo, data.SimuladorId);            
                 _genericDal.InsertSimulacion(data);
+                simulacionIndustrialData = _genericDal.ExistUser(data.SimuladorId, data.IdentAlumno, data.Grupo, data.Grupal);
                 value.DatosVarsJson = data.DatosVarsJson;
             }
-            // These fields come from the lookup made before any insert, so for a new record
-            // PrimerInicio is true and the id fields hold whatever the empty lookup returned, not
-            // the inserted values.
-            value.PrimerInicio = simulacionIndustrialData.DatosVarsJson == null;
+            // PrimerInicio is true for a new record, and the id fields come from the lookup made
+            // after the insert.
             value.IdSimulacion = simulacionIndustrialData.IdSimulacion;
             value.IdentAlumno = simulacionIndustrialData.IdentAlumno;
             value.PasoId = simulacionIndustrialData.PasoId;
