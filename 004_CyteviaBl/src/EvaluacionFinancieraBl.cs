@@ -8,7 +8,7 @@ using Cytevia.Dto;
 
 namespace Cytevia.Bl
 {
-	public class EvaluacionFinancieraBl:IEvaluacionFinancieraBl
+	public partial class EvaluacionFinancieraBl:IEvaluacionFinancieraBl
 	{
 		private readonly EvaluacionFinancieraDal _evaluacionFinanciera;
 		private readonly GenericDal _genericDal;
