@@ -36,14 +36,14 @@ namespace Cytevia.Bl
                         foreach (var item in jsonEvaluacionFinanciera.ListResumenCosto)
                         {
                             double? costoGastoFijo = jsonEvaluacionFinanciera.EscenarioPesimista?.ListCostoGastoFijo == null ? 0 : jsonEvaluacionFinanciera.EscenarioPesimista.ListCostoGastoFijo.Sum(x => x.Periodo1);
-                            double? sumCostoGastoFijoCyteviao = jsonEvaluacionFinanciera.ListCostoGastoFijo.Sum(x => x.Periodo1);
+                            double? sumCostoGastoFijoProyecto = jsonEvaluacionFinanciera.ListCostoGastoFijo.Sum(x => x.Periodo1);
 
                             // The pessimistic fixed-cost total replaces the project total only
                             // when the scenario has its own list. Example: scenario periods 100
                             // and 50 give 150 even if the project sums to 200.
                             var costoGastoFijoMaximo = jsonEvaluacionFinanciera.EscenarioPesimista != null && jsonEvaluacionFinanciera.EscenarioPesimista.ListCostoGastoFijo != null
                                 ? costoGastoFijo
-                                : sumCostoGastoFijoCyteviao;
+                                : sumCostoGastoFijoProyecto;
 
                             var producto = jsonEvaluacionFinanciera.ListProducto.Find(x => x.Id == item.IdProducto);
                             var ventaProducto = jsonEvaluacionFinanciera.ListProducto.Find(x => x.Id == item.IdProducto).VentaProducto;
@@ -84,11 +84,11 @@ namespace Cytevia.Bl
                             // Same fallback rule as the pessimistic case, using the optimistic
                             // scenario's fixed costs.
                             double? costoGastoFijo = jsonEvaluacionFinanciera.EscenarioOptimista?.ListCostoGastoFijo == null ? 0 : jsonEvaluacionFinanciera.EscenarioOptimista.ListCostoGastoFijo.Sum(x => x.Periodo1);
-                            double? sumCostoGastoFijoCyteviao = jsonEvaluacionFinanciera.ListCostoGastoFijo.Sum(x => x.Periodo1);
+                            double? sumCostoGastoFijoProyecto = jsonEvaluacionFinanciera.ListCostoGastoFijo.Sum(x => x.Periodo1);
 
                             var costoGastoFijoMinimo = jsonEvaluacionFinanciera.EscenarioOptimista != null && jsonEvaluacionFinanciera.EscenarioOptimista.ListCostoGastoFijo != null
                                 ? costoGastoFijo
-                                : sumCostoGastoFijoCyteviao;
+                                : sumCostoGastoFijoProyecto;
 
                             var producto = jsonEvaluacionFinanciera.ListProducto.Find(x => x.Id == item.IdProducto);
                             var ventaProducto = jsonEvaluacionFinanciera.ListProducto.Find(x => x.Id == item.IdProducto).VentaProducto;

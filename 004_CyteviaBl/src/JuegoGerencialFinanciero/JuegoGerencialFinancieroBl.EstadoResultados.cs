@@ -434,7 +434,7 @@ namespace Cytevia.Bl.JuegoGerencialFinanciero
                 resultsStates.GastosGenerales.Add(totalSharesProject);
                 resultsStates.DireccionAdministracion.Add(totalInterests);
                 resultsStates.CapacitacionTalentoHumano.Add(humanTalent);
-                resultsStates.InversionCyteviao.Add(totalExpansionUnitBuilding);
+                resultsStates.InversionProyecto.Add(totalExpansionUnitBuilding);
                 resultsStates.BeneficiosExtracontractuales.Add(benefits);
                 resultsStates.DesarrolloTalentoHumano.Add(invTeams);
                 resultsStates.DesarrolloPropuestas.Add(invTeamsJobs);

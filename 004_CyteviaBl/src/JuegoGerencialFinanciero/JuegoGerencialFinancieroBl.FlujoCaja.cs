@@ -78,7 +78,7 @@ namespace Cytevia.Bl.JuegoGerencialFinanciero
                 {
                     if (lastClosure.IndicadoresEmpresa == null) lastClosure.IndicadoresEmpresa = new IndicadoresEmpresaDto();
                     var ultimoCierreFinanciero = lastClosure.EstadosFinancieros;
-                    var estadosFinancierosCyteviaado = projection.EstadosResultados;
+                    var estadosFinancierosProyectado = projection.EstadosResultados;
                    
                     // From the second play on, opening cash is the previous play's closing cash;
                     // only play 1 reads its own closure.
@@ -86,12 +86,12 @@ namespace Cytevia.Bl.JuegoGerencialFinanciero
                     // Local cash sales scale the projected local sale by DescuentoVentas * 5 / 100
                     // and add 19%; for example a sale of 1000 with DescuentoVentas 10 gives 1000 *
                     // 0.5 * 1.19 = 595.
-                    ventasContadoLocal = estadosFinancierosCyteviaado.VentaLocal[i - 1] * (play.Finanzas.DescuentoVentas * 5 / 100) * 1.19M;
+                    ventasContadoLocal = estadosFinancierosProyectado.VentaLocal[i - 1] * (play.Finanzas.DescuentoVentas * 5 / 100) * 1.19M;
                     // Export sales count as cash only when the shipping method for that market is
                     // exactly "AEREO"; any other value, including a different case, gives zero.
-                    ventasContadoMexico = play.ProduccionLogistica.MetodoEnvioMexico.ValorJugada != "AEREO" ? 0 : estadosFinancierosCyteviaado.VentasMexico[i - 1];
-                    ventasContadoBrasil = play.ProduccionLogistica.MetodoEnvioBrasil.ValorJugada != "AEREO" ? 0 : estadosFinancierosCyteviaado.VentasBrasil[i - 1];
-                    ventasContadoEEUU = play.ProduccionLogistica.MetodoEnvioEstadosUnidos.ValorJugada != "AEREO" ? 0 : estadosFinancierosCyteviaado.VentasEEUU[i - 1];
+                    ventasContadoMexico = play.ProduccionLogistica.MetodoEnvioMexico.ValorJugada != "AEREO" ? 0 : estadosFinancierosProyectado.VentasMexico[i - 1];
+                    ventasContadoBrasil = play.ProduccionLogistica.MetodoEnvioBrasil.ValorJugada != "AEREO" ? 0 : estadosFinancierosProyectado.VentasBrasil[i - 1];
+                    ventasContadoEEUU = play.ProduccionLogistica.MetodoEnvioEstadosUnidos.ValorJugada != "AEREO" ? 0 : estadosFinancierosProyectado.VentasEEUU[i - 1];
                     // Collections take 95% of the four debtor balances of the first closure; for
                     // example debtors totalling 2000 collect 1900.
                     carteraRecaudador = (lastClosures[0].EstadosFinancieros.DeudoresLocales + lastClosures[0].EstadosFinancieros.DeudoresMexico
@@ -107,26 +107,26 @@ namespace Cytevia.Bl.JuegoGerencialFinanciero
                     // is zero when IndicadoresEmpresa was missing and has been replaced with a new
                     // instance above.
                     colocacionAcciones = play.Finanzas.EmisionAcciones * lastClosure.IndicadoresEmpresa.PrecioAccion;
-                    ingresosFinancieros = estadosFinancierosCyteviaado.RendimientoCDTs[i - 1] + estadosFinancierosCyteviaado.DescuentoCompras[i - 1];
+                    ingresosFinancieros = estadosFinancierosProyectado.RendimientoCDTs[i - 1] + estadosFinancierosProyectado.DescuentoCompras[i - 1];
                     ingresos = ventasContadoLocal + ventasContadoMexico + ventasContadoBrasil + ventasContadoEEUU + carteraRecaudador + redencionCDT + ventaMaquinaria + prestamoBancario +
                                colocacionAcciones + ingresosFinancieros;
 
                     // CompraMateriaPrima is a percentage of the projected raw-material cost,
                     // grossed up by 19%; e.g. cost 1000 at 60 gives 1000 * 0.6 * 1.19 = 714.
                     compraMateriasPrima =
-                        estadosFinancierosCyteviaado.CostoMateriasPrimas[i - 1] *
+                        estadosFinancierosProyectado.CostoMateriasPrimas[i - 1] *
                         (play.Finanzas.CompraMateriaPrima / 100) * 1.19M;
                     pagoCartera = lastClosures[0].EstadosFinancieros.CuentasPorPagar;
                     // Labour, selling and administration are paid at 92% of their projected cost;
                     // the remaining 8% is what the balance sheet carries as labour obligations.
-                    manoObra = estadosFinancierosCyteviaado.ManoObra[i - 1] * 0.92M;
-                    gastosVentas = estadosFinancierosCyteviaado.GastosVentas[i - 1] * 0.92M;
-                    gastosExportacion = estadosFinancierosCyteviaado.GastosExportacion[i - 1];
-                    investigacionDesarrollo = estadosFinancierosCyteviaado.InvestigacionDesarrollo[i - 1];
-                    inversionCalidad = estadosFinancierosCyteviaado.InversionCalidad[i - 1];
-                    gastosGenerales = estadosFinancierosCyteviaado.DireccionAdministracion[i - 1] * 0.92M + estadosFinancierosCyteviaado.MantenimientoInventario[i - 1];
-                    desarrolloPersonal = estadosFinancierosCyteviaado.CapacitacionTalentoHumano[i - 1] + estadosFinancierosCyteviaado.BeneficiosExtracontractuales[i - 1]
-                                         + estadosFinancierosCyteviaado.DesarrolloTalentoHumano[i - 1] + estadosFinancierosCyteviaado.DesarrolloPropuestas[i - 1];
+                    manoObra = estadosFinancierosProyectado.ManoObra[i - 1] * 0.92M;
+                    gastosVentas = estadosFinancierosProyectado.GastosVentas[i - 1] * 0.92M;
+                    gastosExportacion = estadosFinancierosProyectado.GastosExportacion[i - 1];
+                    investigacionDesarrollo = estadosFinancierosProyectado.InvestigacionDesarrollo[i - 1];
+                    inversionCalidad = estadosFinancierosProyectado.InversionCalidad[i - 1];
+                    gastosGenerales = estadosFinancierosProyectado.DireccionAdministracion[i - 1] * 0.92M + estadosFinancierosProyectado.MantenimientoInventario[i - 1];
+                    desarrolloPersonal = estadosFinancierosProyectado.CapacitacionTalentoHumano[i - 1] + estadosFinancierosProyectado.BeneficiosExtracontractuales[i - 1]
+                                         + estadosFinancierosProyectado.DesarrolloTalentoHumano[i - 1] + estadosFinancierosProyectado.DesarrolloPropuestas[i - 1];
                     // The loop starts at 1, so i > 0 always holds; labour obligations are paid
                     // only in plays 1 to 4.
                     pagoObligaciones = (i > 0 && i < 5) ? lastClosures[0].EstadosFinancieros.ObligacionesLaborales : 0;
@@ -152,7 +152,7 @@ namespace Cytevia.Bl.JuegoGerencialFinanciero
                     // This value reads the first closure's labour obligations.
                     decimal obligacionesLaboralesDosUltimosTrimestres =
                         lastClosures[0].EstadosFinancieros.ObligacionesLaborales;
-                    decimal descuentoFinanciero = estadosFinancierosCyteviaado.DescuentoFinanciero[i - 1];
+                    decimal descuentoFinanciero = estadosFinancierosProyectado.DescuentoFinanciero[i - 1];
                     // On play 1 the financial expense is the quarterly interest on the closure's
                     // bank debt plus new loans; later plays apply the quarterly rate to that
                     // debt plus the projected financial discount.
@@ -286,48 +286,48 @@ namespace Cytevia.Bl.JuegoGerencialFinanciero
                 // zero, but every list still receives one value, keeping eight entries.
                 if (projection != null && play != null && lastClosure != null)
                 {
-                    var estadosFinancierosCyteviaado = projection.EstadosResultados;
-                    var flujoCajaCyteviaado = projection.FlujoCaja;
-                    var ultimoCierreFinancieroCyteviaado = lastClosure.EstadosFinancieros;
+                    var estadosFinancierosProyectado = projection.EstadosResultados;
+                    var flujoCajaProyectado = projection.FlujoCaja;
+                    var ultimoCierreFinancieroProyectado = lastClosure.EstadosFinancieros;
 
                     // projection.FlujoCaja is read from the projections passed in, not from the
                     // result of GetCashFlow, so both must already agree.
-                    efectivoEquivalente = flujoCajaCyteviaado.CajaFinal[i - 1] < 0 ? 0M : flujoCajaCyteviaado.CajaFinal[i - 1];
+                    efectivoEquivalente = flujoCajaProyectado.CajaFinal[i - 1] < 0 ? 0M : flujoCajaProyectado.CajaFinal[i - 1];
                     //deudoresLocales se calcula teniendo en cuenta estos cuatro campos (que aparecen en los cálculos):
-                    //1. ventaLocal pertenece a los estados financieros cyteviaados
-                    //2. ventaContadoLocal pertenece al flujo de caja cyteviaado
+                    //1. ventaLocal pertenece a los estados financieros proyectados
+                    //2. ventaContadoLocal pertenece al flujo de caja proyectado
                     //3. deudoresLocales, deudoresMexico, deudoresBrasil, y deudoresUSA pertenecen al último cierre financiero
-                    //4. CarteraRecaudador pertenece al flujo de caja cyteviaado
-                    if (ultimoCierreFinancieroCyteviaado != null)
+                    //4. CarteraRecaudador pertenece al flujo de caja proyectado
+                    if (ultimoCierreFinancieroProyectado != null)
                     {
                         // Local debtors add this quarter's credit sales to previous local, Brazil
                         // and Mexico balances, less all collections; the US balance is not
                         // included.
-                        deudoresLocales = estadosFinancierosCyteviaado.VentaLocal[i - 1] - flujoCajaCyteviaado.VentasContadoLocal[i - 1] +
-                                          (lastClosures[0].EstadosFinancieros.DeudoresLocales + ultimoCierreFinancieroCyteviaado.DeudoresBrasil +
-                                           ultimoCierreFinancieroCyteviaado.DeudoresMexico - flujoCajaCyteviaado.CarteraRecaudador[i - 1]);
+                        deudoresLocales = estadosFinancierosProyectado.VentaLocal[i - 1] - flujoCajaProyectado.VentasContadoLocal[i - 1] +
+                                          (lastClosures[0].EstadosFinancieros.DeudoresLocales + ultimoCierreFinancieroProyectado.DeudoresBrasil +
+                                           ultimoCierreFinancieroProyectado.DeudoresMexico - flujoCajaProyectado.CarteraRecaudador[i - 1]);
                     }
                     
                   
-                    deudoresMexico = estadosFinancierosCyteviaado.VentasMexico[i - 1] - flujoCajaCyteviaado.VentasContadoMexico[i - 1];
-                    deudoresBrasil = estadosFinancierosCyteviaado.VentasBrasil[i - 1] - flujoCajaCyteviaado.VentasContadoBrasil[i - 1];
-                    deudoresUSA = estadosFinancierosCyteviaado.VentasEEUU[i - 1] - flujoCajaCyteviaado.VentasContadoEEUU[i - 1];
-                    inventarioProducto = estadosFinancierosCyteviaado.InventarioFinal[i - 1];
+                    deudoresMexico = estadosFinancierosProyectado.VentasMexico[i - 1] - flujoCajaProyectado.VentasContadoMexico[i - 1];
+                    deudoresBrasil = estadosFinancierosProyectado.VentasBrasil[i - 1] - flujoCajaProyectado.VentasContadoBrasil[i - 1];
+                    deudoresUSA = estadosFinancierosProyectado.VentasEEUU[i - 1] - flujoCajaProyectado.VentasContadoEEUU[i - 1];
+                    inventarioProducto = estadosFinancierosProyectado.InventarioFinal[i - 1];
                     activosInversion = play.Finanzas.InversionCDTs;
                     activoCorriente = efectivoEquivalente + deudoresLocales + deudoresMexico + deudoresUSA + deudoresBrasil + inventarioProducto + activosInversion;
-                    if (ultimoCierreFinancieroCyteviaado != null)
+                    if (ultimoCierreFinancieroProyectado != null)
                     {
-                        construcciones = ultimoCierreFinancieroCyteviaado.Construcciones;
-                        maquinaria = ultimoCierreFinancieroCyteviaado.Maquinaria - flujoCajaCyteviaado.VentaMaquinaria[i - 1];
-                        muebles = ultimoCierreFinancieroCyteviaado.Muebles;
+                        construcciones = ultimoCierreFinancieroProyectado.Construcciones;
+                        maquinaria = ultimoCierreFinancieroProyectado.Maquinaria - flujoCajaProyectado.VentaMaquinaria[i - 1];
+                        muebles = ultimoCierreFinancieroProyectado.Muebles;
                     }
 
                     decimal depreciacionConstrucciones = -lastClosures[0].EstadosFinancieros.DepreciacionConstrucciones -
-                                                         estadosFinancierosCyteviaado.DepreciacionEdificaciones[i - 1];
+                                                         estadosFinancierosProyectado.DepreciacionEdificaciones[i - 1];
                     decimal depreciacionMaquinaria = -lastClosures[0].EstadosFinancieros.DepreciacionMaquinaria -
-                                                     estadosFinancierosCyteviaado.DepreciacionActivos[i - 1];
+                                                     estadosFinancierosProyectado.DepreciacionActivos[i - 1];
                     decimal depreciacionMuebles = -lastClosures[0].EstadosFinancieros.DepreciacionMuebles -
-                                                     estadosFinancierosCyteviaado.DepreciacionMuebles[i - 1];
+                                                     estadosFinancierosProyectado.DepreciacionMuebles[i - 1];
                     // This holds the sum of the depreciation figures, which also reduce
                     // non-current assets.
                     depreciacionAcumulada = depreciacionConstrucciones + depreciacionMaquinaria + depreciacionMuebles;
@@ -336,36 +336,36 @@ namespace Cytevia.Bl.JuegoGerencialFinanciero
                     // Payables are the projected raw-material cost less what was paid in cash, so
                     // a 100% purchase percentage, with its 19% gross-up, leaves a negative
                     // balance.
-                    cuentasPorPagar = estadosFinancierosCyteviaado.CostoMateriasPrimas[i - 1] - flujoCajaCyteviaado.CompraMateriasPrima[i - 1];
-                    sobregiro = estadosFinancierosCyteviaado.InteresesSobregiro[i - 1];
+                    cuentasPorPagar = estadosFinancierosProyectado.CostoMateriasPrimas[i - 1] - flujoCajaProyectado.CompraMateriasPrima[i - 1];
+                    sobregiro = estadosFinancierosProyectado.InteresesSobregiro[i - 1];
                     // Taking 0.19 / 1.19 extracts the VAT embedded in gross amounts; e.g. a net
                     // base of 1190 yields 190.
-                    iva = (0.19M / 1.19M) * (estadosFinancierosCyteviaado.VentaLocal[i - 1] - estadosFinancierosCyteviaado.CostoMateriasPrimas[i - 1]);
+                    iva = (0.19M / 1.19M) * (estadosFinancierosProyectado.VentaLocal[i - 1] - estadosFinancierosProyectado.CostoMateriasPrimas[i - 1]);
                     // Play 4 holds the sum of the first four quarterly tax charges, plays 2 and 5
                     // hold none, and every other play repeats the closure's balance.
                     if (i == 4)
                     {
-                        for (int j = 0; j < estadosFinancierosCyteviaado.ImpuestoRenta.Count; j++)
+                        for (int j = 0; j < estadosFinancierosProyectado.ImpuestoRenta.Count; j++)
                         {
-                            if (j < 4) impuestoRenta += estadosFinancierosCyteviaado.ImpuestoRenta[j];
+                            if (j < 4) impuestoRenta += estadosFinancierosProyectado.ImpuestoRenta[j];
                         }
                     }else if (i == 2 || i == 5)
                     {
                         impuestoRenta = 0;
                     }
-                    else if (ultimoCierreFinancieroCyteviaado != null)
+                    else if (ultimoCierreFinancieroProyectado != null)
                     {
-                        impuestoRenta = ultimoCierreFinancieroCyteviaado.ImpuestoRenta;
+                        impuestoRenta = ultimoCierreFinancieroProyectado.ImpuestoRenta;
                     }
 
                     pasivoCorriente = cuentasPorPagar + sobregiro + iva + impuestoRenta;
-                    obligacionesLaborasles = estadosFinancierosCyteviaado.ManoObra[i - 1] * (Decimal)0.08 +
-                                             estadosFinancierosCyteviaado.GastosVentas[i - 1] * (Decimal)0.08 +
-                                             estadosFinancierosCyteviaado.DireccionAdministracion[i - 1] * (Decimal)0.08;
-                    if (ultimoCierreFinancieroCyteviaado != null)
+                    obligacionesLaborasles = estadosFinancierosProyectado.ManoObra[i - 1] * (Decimal)0.08 +
+                                             estadosFinancierosProyectado.GastosVentas[i - 1] * (Decimal)0.08 +
+                                             estadosFinancierosProyectado.DireccionAdministracion[i - 1] * (Decimal)0.08;
+                    if (ultimoCierreFinancieroProyectado != null)
                     {
-                        provisionImpuestoRenta = estadosFinancierosCyteviaado.ImpuestoRenta[i - 1] +
-                                                 ultimoCierreFinancieroCyteviaado.ProvisionImpuestoRenta;
+                        provisionImpuestoRenta = estadosFinancierosProyectado.ImpuestoRenta[i - 1] +
+                                                 ultimoCierreFinancieroProyectado.ProvisionImpuestoRenta;
                     }
 
                     // A zero ValorJugada falls back to ValorInicial, as for the other estimates;
@@ -376,25 +376,25 @@ namespace Cytevia.Bl.JuegoGerencialFinanciero
                             : play.Estimaciones.TasaInteresSobregiro.ValorJugada) / 4;
                     decimal obligacionesBancariasNoVigente = generalInfo.IndicadoresEconomicos.PrecioComercial
                                                              + lastClosures[0].EstadosFinancieros.ObligacionesBancarias
-                                                             - flujoCajaCyteviaado.AmortizacionDeudas[i - 1];
+                                                             - flujoCajaProyectado.AmortizacionDeudas[i - 1];
                     // A negative closing cash becomes overdraft with interest; e.g. -1000 at a
                     // rate of 16 gives 1000 * (1 + 4 / 100) = 1040.
-                    decimal sobregiroNoVigente = flujoCajaCyteviaado.CajaFinal[i - 1] < 0
-                        ? -flujoCajaCyteviaado.CajaFinal[i - 1] * (1 + tasaInteresTrimestreVencidoSobregiro / 100)
+                    decimal sobregiroNoVigente = flujoCajaProyectado.CajaFinal[i - 1] < 0
+                        ? -flujoCajaProyectado.CajaFinal[i - 1] * (1 + tasaInteresTrimestreVencidoSobregiro / 100)
                         : 0M;
                     obligacionesFinancieras = obligacionesBancariasNoVigente + sobregiroNoVigente;
                     pasivoNoCorriente = obligacionesLaborasles + provisionImpuestoRenta + obligacionesFinancieras;
-                    if (ultimoCierreFinancieroCyteviaado != null)
+                    if (ultimoCierreFinancieroProyectado != null)
                     {
-                        capital = ultimoCierreFinancieroCyteviaado.Capital + flujoCajaCyteviaado.ColocacionAcciones[i - 1] -
-                                  flujoCajaCyteviaado.RecompraAcciones[i - 1];
+                        capital = ultimoCierreFinancieroProyectado.Capital + flujoCajaProyectado.ColocacionAcciones[i - 1] -
+                                  flujoCajaProyectado.RecompraAcciones[i - 1];
                     }
                     // Ten percent of net profit goes to the legal reserve and ninety percent stays
                     // as profit for the period; e.g. 500 gives 50 and 450.
-                    reservaLegalAcumulada = lastClosures[0].EstadosFinancieros.ReservaLegalAcumulada + estadosFinancierosCyteviaado.UtilidadNeta[i - 1] * (Decimal)0.1;
-                    utilidadEjercicio = estadosFinancierosCyteviaado.UtilidadNeta[i - 1] * (Decimal)0.9;
+                    reservaLegalAcumulada = lastClosures[0].EstadosFinancieros.ReservaLegalAcumulada + estadosFinancierosProyectado.UtilidadNeta[i - 1] * (Decimal)0.1;
+                    utilidadEjercicio = estadosFinancierosProyectado.UtilidadNeta[i - 1] * (Decimal)0.9;
                     utilidadEjerciciosAnteriores = lastClosures[0].EstadosFinancieros.UtilidadEjercicio + lastClosures[0].EstadosFinancieros.UtilidadEjerciciosAnteriores -
-                                                   flujoCajaCyteviaado.PagoDividendos[i - 1];
+                                                   flujoCajaProyectado.PagoDividendos[i - 1];
                     totalPatrimonio = capital + reservaLegalAcumulada + utilidadEjercicio + utilidadEjerciciosAnteriores;
                     totalPasivos = pasivoCorriente + pasivoNoCorriente;
                     // Assets and liabilities plus equity are computed separately and never

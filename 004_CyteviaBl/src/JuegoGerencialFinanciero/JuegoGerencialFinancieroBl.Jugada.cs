@@ -247,24 +247,24 @@ namespace Cytevia.Bl.JuegoGerencialFinanciero
             // ESTIMACIONES
             if (playTotal != null)
             {
-                var cyteviaionTotal = projections == null ? new ProyeccionesGerencialDto() : projections.FirstOrDefault(x => x.NumeroJugada == actualPlayNumber - 1);
+                var projectionTotal = projections == null ? new ProyeccionesGerencialDto() : projections.FirstOrDefault(x => x.NumeroJugada == actualPlayNumber - 1);
 
                 // When a projection already exists for this round, that round's play and
                 // projection are used; otherwise, from round 2 on, the previous round's are used.
                 if (projections.Count == actualPlayNumber)
                 {
-                    cyteviaionTotal = projections == null ? new ProyeccionesGerencialDto() : projections.FirstOrDefault(x => x.NumeroJugada == actualPlayNumber);
+                    projectionTotal = projections == null ? new ProyeccionesGerencialDto() : projections.FirstOrDefault(x => x.NumeroJugada == actualPlayNumber);
                     playTotal = plays.FirstOrDefault(x => x.NumeroJugada == actualPlayNumber);
                 }
                 else if (actualPlayNumber > 1)
                 {
-                    cyteviaionTotal = projections == null ? new ProyeccionesGerencialDto() : projections.FirstOrDefault(x => x.NumeroJugada == actualPlayNumber - 1);
+                    projectionTotal = projections == null ? new ProyeccionesGerencialDto() : projections.FirstOrDefault(x => x.NumeroJugada == actualPlayNumber - 1);
                     playTotal = plays == null ? new JugadaGerencialDto() : plays.FirstOrDefault(x => x.NumeroJugada == actualPlayNumber - 1);
                 }
 
                 // A missing prior projection passes null sales estimates through the
                 // null-conditional.
-                projection.EstimacionVentas = GetSalesEstimates(playTotal, generalInfo, cyteviaionTotal?.EstimacionVentas, infoGame, 0.0m);
+                projection.EstimacionVentas = GetSalesEstimates(playTotal, generalInfo, projectionTotal?.EstimacionVentas, infoGame, 0.0m);
 
 
                 if (projections != null && projections.Count > 0)
