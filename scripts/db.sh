@@ -20,5 +20,5 @@ if [ "$load" = 1 ] || [ "${1:-}" = --reset ]; then
   mariadb --socket="$sock" -e "DROP DATABASE IF EXISTS simuladores; CREATE DATABASE simuladores CHARACTER SET utf8mb4;
     CREATE USER IF NOT EXISTS 'simuladores'@'127.0.0.1' IDENTIFIED BY 'simuladores';
     GRANT ALL ON simuladores.* TO 'simuladores'@'127.0.0.1';"
-  cat "$top"/002_CyteviaDal/Database/*.sql "$top"/stubs/Database/*.sql | mariadb --socket="$sock" simuladores
+  cat "$top"/Cytevia.Dal/Database/*.sql "$top"/stubs/Database/*.sql | mariadb --socket="$sock" simuladores
 fi

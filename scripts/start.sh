@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Starts the program as it is meant to run: the private MariaDB (scripts/db.sh), the ASP.NET
-# application under fastcgi-mono-server4 (content root 003_ApiSimulators/src) and nginx on
+# application under fastcgi-mono-server4 (content root ApiSimulators/src) and nginx on
 # 127.0.0.1:PORT (8080 unless set) in front of it, which also serves PathUploads at /files/.
 # Stop it with scripts/stop.sh.
 set -euo pipefail
@@ -10,7 +10,7 @@ bash "$top/scripts/db.sh"
 dotnet build "$top/Cytevia.slnx" -nologo -v q >"$run/build.log" || { cat "$run/build.log"; exit 1; }
 mkdir -p "$run/uploads" "$run/nginx"
 cd "$run"
-MONO_IOMAP=all nohup fastcgi-mono-server4 /applications=/:"$top/003_ApiSimulators/src/" /socket=tcp:127.0.0.1:"$fcgi" \
+MONO_IOMAP=all nohup fastcgi-mono-server4 /applications=/:"$top/ApiSimulators/src/" /socket=tcp:127.0.0.1:"$fcgi" \
   >"$run/fastcgi.log" 2>&1 &
 echo $! >"$run/fastcgi.pid"
 cat >"$run/nginx/nginx.conf" <<CONF
@@ -25,7 +25,7 @@ http {
   client_max_body_size 50m;
   server {
     listen 127.0.0.1:$port;
-    root $top/003_ApiSimulators/src;
+    root $top/ApiSimulators/src;
     location /files/ { alias $run/uploads/; }
     location / {
       fastcgi_pass 127.0.0.1:$fcgi;
