@@ -128,7 +128,7 @@ namespace Cytevia.Tests
             Assert.Equal(HttpStatusCode.Unauthorized, Api.Send(HttpMethod.Post, "api/generic/alterdatasimulation", sentencias, "otro").Status);
             Assert.Equal("Pruebas", Api.Scalar("SELECT Descripcion FROM Simulador WHERE IdSimulador = 99"));
 
-            Assert.Equal(HttpStatusCode.OK, Api.Send(HttpMethod.Post, "api/generic/alterdatasimulation", sentencias, ResourcesFile.AppResources.TokenSQL).Status);
+            Assert.Equal(HttpStatusCode.OK, Api.Send(HttpMethod.Post, "api/generic/alterdatasimulation", sentencias, System.Configuration.ConfigurationManager.AppSettings["TokenSQL"]).Status);
             Assert.Equal("Cambiada", Api.Scalar("SELECT Descripcion FROM Simulador WHERE IdSimulador = 99"));
             Api.Scalar("UPDATE Simulador SET Descripcion = 'Pruebas' WHERE IdSimulador = 99");
         }

@@ -564,7 +564,12 @@ namespace ApiSimulators.Controllers
                 {
                     return Unauthorized();
                 }
-                if(!Request.Headers.Authorization.Parameter.Equals(ResourcesFile.AppResources.TokenSQL))
+                // The token is a setting and is compared in constant time.
+                var token = Encoding.UTF8.GetBytes(ConfigurationManager.AppSettings["TokenSQL"]);
+                var sent = Encoding.UTF8.GetBytes(Request.Headers.Authorization.Parameter ?? "");
+                var difference = token.Length ^ sent.Length;
+                for (int i = 0; i < sent.Length; i++) difference |= sent[i] ^ token[i % token.Length];
+                if(difference != 0)
                 {
                     return Unauthorized();
                 }

@@ -12,7 +12,6 @@ namespace ResourcesFile
 
         public static string MessageGuardadoInforme => Get("MessageGuardadoInforme");
         public static string MessageImagenObligatoria => Get("MessageImagenObligatoria");
-        public static string TokenSQL => Get("TokenSQL");
         public static string TituloHabilidadesGerenciales => Get("TituloHabilidadesGerenciales");
         public static string EstructuraImagen => Get("EstructuraImagen");
     }
