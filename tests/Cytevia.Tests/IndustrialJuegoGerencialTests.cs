@@ -151,6 +151,8 @@ namespace Cytevia.Tests
                 Assert.Equal("Informe final", lector.ReadToEnd());
             }
             Assert.Equal(HttpStatusCode.InternalServerError, host.GetAsync("api/juegogerencial/descargarzipestudiante?idSimulador=4&idUser=nadie&idSeccion=G1").Result.StatusCode);
+            host.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", host.GetStringAsync("api/generic/token?guid=" + Api.Student1).Result.Trim('"'));
+            Assert.Equal(HttpStatusCode.Unauthorized, host.GetAsync("api/juegogerencial/descargarzipestudiante?idSimulador=4&idUser=est4&idSeccion=G1").Result.StatusCode);
         }
     }
 }

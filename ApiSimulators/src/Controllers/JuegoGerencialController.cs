@@ -165,6 +165,12 @@ namespace ApiSimulators.Controllers
         {
             try
             {
+                // A student downloads only their own report.
+                UserDto usuario = _genericController.GetUser(JwtManager.GetPrincipal(Request.Headers.Authorization.Parameter));
+                if (usuario.RolId == 5 && usuario.Id != idUser)
+                {
+                    return Unauthorized();
+                }
                 List<InformeFinalDto> lstInformeFinal = _genericBl.SelectInformeFinal(idSeccion, idSimulador);
                 string carpeta = lstInformeFinal.Find(e => e.IdUsuario == idUser).Path;
 
