@@ -70,6 +70,7 @@ namespace Cytevia.Tests
         {
             Api.Post(Url + "savedata", Jugada("est4", 1, 30m, 22m, 15m), Api.Token("e0000000-0000-0000-0000-000000000004"));
             var resultado = Api.Get(Url + "playresulttutor?idSimulator=34&datauser=est4", Api.Token(Api.Tutor));
+            Assert.Equal(JTokenType.Null, Api.Get(Url + "playresulttutor?idSimulator=34&datauser=est4", Api.Token(Api.Student1)).Type);
             // Savings: valX 30 of rate 3 % on 30 % of the money universe of 100000.
             Assert.Equal(9000m, Fila(resultado, "Cuenta de Ahorros"));
             Assert.Equal(38600m, Fila(resultado, "Dinero Total"));

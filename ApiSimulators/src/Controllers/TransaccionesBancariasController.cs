@@ -102,7 +102,8 @@ namespace ApiSimulators.Controllers
         {
             var authorization = Request.Headers.Authorization.Parameter;
             var user = _genericController.GetUser(JwtManager.GetPrincipal(authorization));
-            if (user != null)
+            // A student (RolId 5) reads only their own results, through playresult.
+            if (user != null && user.RolId != 5)
             {
 
                 var userDatosDto = new DatosUserDto
