@@ -58,7 +58,7 @@ namespace Cytevia.Tests
             Answer("respuestasanalisisvertical", "af-b", 3, ("1", 0), ("0", 1), ("0", 1));
             var estudiante = Stored("af-b")["Estudiante"];
             Assert.Equal(preguntas[0]["RespuestaCorrecta"], estudiante["AnalisisVertical"][0]["Respuesta"]);
-            Assert.Equal(2, (int)estudiante["FinalAnalisisVertical"]);
+            Assert.Equal(1, (int)estudiante["FinalAnalisisVertical"]);
         }
 
         [Fact]
@@ -69,14 +69,14 @@ namespace Cytevia.Tests
             Assert.Equal(4, Paso("af-c"));
             var horizontal = Get("selectpreguntasanalisishorizontal", "af-c");
             Assert.Equal(new[] { "200", "-20", "450" }, new[] { Correct(horizontal, "activo total"), Correct(horizontal, "obligaciones"), Correct(horizontal, "ingresos") });
-            Answer("respuestasanalisishorizontal", "af-c", 5, ("200", 1), ("-20", 1));
+            Answer("respuestasanalisishorizontal", "af-c", 5, ((string)horizontal[0]["RespuestaCorrecta"], 1), ((string)horizontal[1]["RespuestaCorrecta"], 1));
             Assert.Equal(2, (int)Stored("af-c")["Estudiante"]["FinalAnalisisHorizontal"]);
 
             Assert.Equal(6, Get("selectindicadoresfinancieros", "af-c", "&paso=6")["ListadoEstados"].Count());
             Assert.Equal(6, Paso("af-c"));
             var indicadores = Get("selectpreguntasindicadoresfinancieros", "af-c");
             Assert.Equal(new[] { "1.73", "46.36", "6.78" }, new[] { Correct(indicadores, "razón corriente"), Correct(indicadores, "endeudamiento"), Correct(indicadores, "margen") });
-            Answer("respuestasindicadoresfinancieros", "af-c", 7, ("1.73", 1), ("40", 0), ("6.78", 1));
+            Answer("respuestasindicadoresfinancieros", "af-c", 7, ((string)indicadores[0]["RespuestaCorrecta"], 1), ("40", 0), ((string)indicadores[2]["RespuestaCorrecta"], 1));
             Assert.Equal(2, (int)Stored("af-c")["Estudiante"]["FinalValoresRelativos"]);
         }
 
@@ -89,7 +89,7 @@ namespace Cytevia.Tests
             var gaoGat = Get("selectpreguntasgaogat", "af-t", "", tutor);
             Assert.Equal(new[] { "2", "2.50" }, new[] { Correct(gaoGat, "(GAO)"), Correct(gaoGat, "(GAT)") });
             Assert.StartsWith("Incorrecto. La respuesta correcta es: ", (string)gaoGat[0]["Realimentacion"]);
-            Answer("respuestasgaogat", "af-t", 9, ("2", 1), ("2.50", 1));
+            Answer("respuestasgaogat", "af-t", 9, ((string)gaoGat[0]["RespuestaCorrecta"], 1), ((string)gaoGat[1]["RespuestaCorrecta"], 1));
             Assert.Equal(2, (int)Stored("af-t")["Estudiante"]["FinalGaoGat"]);
             Assert.Equal(9, Paso("af-t"));
         }

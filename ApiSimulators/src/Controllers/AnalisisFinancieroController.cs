@@ -482,7 +482,7 @@ namespace ApiSimulators.Controllers
                     {
                         simulacionJson.Estudiante.AnalisisHorizontal[i].Respuesta = datos[i].Respuesta;
                         simulacionJson.Estudiante.AnalisisHorizontal[i].Realimentacion = datos[i].Realimentacion;
-                        simulacionJson.Estudiante.AnalisisHorizontal[i].Calificacion = datos[i].Calificacion;
+                        simulacionJson.Estudiante.AnalisisHorizontal[i].Calificacion = datos[i].Respuesta == simulacionJson.Estudiante.AnalisisHorizontal[i].RespuestaCorrecta ? 1 : 0;
                     }
 
                     total += simulacionJson.Estudiante.AnalisisHorizontal[i].Calificacion;
@@ -515,7 +515,7 @@ namespace ApiSimulators.Controllers
                     {
                         simulacionJson.Estudiante.AnalisisVertical[i].Respuesta = datos[i].Respuesta;
                         simulacionJson.Estudiante.AnalisisVertical[i].Realimentacion = datos[i].Realimentacion;
-                        simulacionJson.Estudiante.AnalisisVertical[i].Calificacion = datos[i].Calificacion;
+                        simulacionJson.Estudiante.AnalisisVertical[i].Calificacion = datos[i].Respuesta == simulacionJson.Estudiante.AnalisisVertical[i].RespuestaCorrecta ? 1 : 0;
                     }
                     total += simulacionJson.Estudiante.AnalisisVertical[i].Calificacion;
                 }
@@ -547,7 +547,7 @@ namespace ApiSimulators.Controllers
                     {
                         simulacionJson.Estudiante.ValoresRelativos[i].Respuesta = datos[i].Respuesta;
                         simulacionJson.Estudiante.ValoresRelativos[i].Realimentacion = datos[i].Realimentacion;
-                        simulacionJson.Estudiante.ValoresRelativos[i].Calificacion = datos[i].Calificacion;
+                        simulacionJson.Estudiante.ValoresRelativos[i].Calificacion = datos[i].Respuesta == simulacionJson.Estudiante.ValoresRelativos[i].RespuestaCorrecta ? 1 : 0;
                     }
                     total += simulacionJson.Estudiante.ValoresRelativos[i].Calificacion;
                 }
@@ -579,7 +579,7 @@ namespace ApiSimulators.Controllers
                     {
                         simulacionJson.Estudiante.GaoGat[i].Respuesta = datos[i].Respuesta;
                         simulacionJson.Estudiante.GaoGat[i].Realimentacion = datos[i].Realimentacion;
-                        simulacionJson.Estudiante.GaoGat[i].Calificacion = datos[i].Calificacion;
+                        simulacionJson.Estudiante.GaoGat[i].Calificacion = datos[i].Respuesta == simulacionJson.Estudiante.GaoGat[i].RespuestaCorrecta ? 1 : 0;
                     }
                     total += simulacionJson.Estudiante.GaoGat[i].Calificacion;
                 }
