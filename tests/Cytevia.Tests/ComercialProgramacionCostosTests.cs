@@ -104,6 +104,7 @@ namespace Cytevia.Tests
         public void TestIsSavedIntoTheTemplate()
         {
             Api.Post("api/programacion/guardarprueba", Simulacion.Data(31, "{\"Niveles\":[{\"ID\":1,\"Descripcion\":\"Suma de dos\",\"Nivel\":1,\"Prueba\":1},{\"ID\":2,\"Descripcion\":\"Resta\",\"Nivel\":1,\"Prueba\":2}]}"), Api.Token(Api.Tutor));
+            Assert.Equal(HttpStatusCode.Unauthorized, Api.Send(HttpMethod.Post, "api/programacion/guardarprueba", Simulacion.Data(31, "{\"Niveles\":[]}"), Api.Token(Api.Student1)).Status);
             Assert.Equal("Suma de dos", (string)JObject.Parse((string)Api.Scalar("SELECT JsonData FROM EstructuJson WHERE SimuladorId = 31"))["Niveles"][0]["Descripcion"]);
         }
 

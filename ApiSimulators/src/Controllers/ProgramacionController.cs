@@ -150,6 +150,11 @@ namespace ApiSimulators.Controllers
             try
             {
                 var user = _genericController.GetUser(JwtManager.GetPrincipal(Request.Headers.Authorization.Parameter));
+                // The template is shared by every group, so a student (RolId 5) may not change it.
+                if (user.RolId == 5)
+                {
+                    return Unauthorized();
+                }
 
                 var data = Convert.FromBase64String(input.Data);
                 var json = Encoding.UTF8.GetString(data);
