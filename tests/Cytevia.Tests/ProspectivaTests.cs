@@ -24,7 +24,7 @@ namespace Cytevia.Tests
         private static int Paso(string alumno) => (int)Api.Scalar("SELECT PasoId FROM DataSimulacion WHERE SimuladorId = 1 AND IdentAlumno = @a", ("@a", alumno));
 
         private static JToken Add(string alumno, int i, string magnitud) =>
-            Api.Post(R + "addsimulation", new { Simulador = 1, Alumno = alumno, Grupo = "G1", NomVar = "Variable " + i, Factor = (i % 6 + 1).ToString(), Dofa = (i % 4 + 1).ToString(), Magnitud = magnitud, Descript = "d", Indicador = "i" });
+            Api.Post(R + "addsimulation", new { Simulador = 1, Alumno = alumno, Grupo = "G1", NomVar = "Variable " + i, Factor = (i % 6 + 1).ToString(), Dofa = (i % 4 + 1).ToString(), Magnitud = magnitud, Descript = "d", Indicador = "i" }, T);
 
         private static void Nulo(JToken t) => Assert.True(t == null || t.Type == JTokenType.Null);
 
@@ -78,6 +78,12 @@ namespace Cytevia.Tests
             for (int i = 1; i <= 3; i++) Assert.Equal("La variable ha sido guardada exitosamente", (string)Add(a, i, "2"));
             Assert.Equal("Ya se encuentra registrada esta variable", (string)Add(a, 2, "1"));
             Assert.Equal(new[] { 1, 2, 3 }, Vars(a).Select(v => (int)v["IdVar"]));
+            Assert.Equal(HttpStatusCode.Unauthorized, Api.Send(HttpMethod.Post, R + "addsimulation", Body(a, new { NomVar = "Anónima" })).Status);
+            Assert.Equal(HttpStatusCode.InternalServerError, Api.Send(HttpMethod.Post, R + "addsimulation", Body(a, new { }), T).Status);
+            Api.Scalar("INSERT INTO EstructuJson (JsonData, SimuladorId) VALUES ('[{\"IdVar\":1,\"UltimoPaso\":[]}]', 2)");
+            Api.Post(R + "addsimulation", new { Simulador = 2, Alumno = a, Grupo = "G1", NomVar = "Otra" }, T);
+            Assert.Equal(1, (long)Api.Scalar("SELECT COUNT(*) FROM DataSimulacion WHERE SimuladorId = 2 AND IdentAlumno = @a", ("@a", a)));
+            Api.Scalar("DELETE FROM EstructuJson WHERE SimuladorId = 2");
 
             var lista = Api.Get(R + "getallsimulations?id=pros1&idSimulador=1&idSeccion=G1");
             Assert.Equal(new[] { "Económico", "Oportunidad", "Medio" }, new[] { "Factor", "Dofa", "Magnitud" }.Select(k => (string)lista[0][k]));
@@ -166,6 +172,7 @@ namespace Cytevia.Tests
             var alta = Api.Get(R + "matrizhipotesisdepalta?alumno=pros5&simulador=1&grupo=G1", T);
             Assert.Equal(new[] { 1, 2 }, alta["HipotesisDepAlta"].Select(x => (int)x["IdVarDepende"]));
             Assert.Equal(new[] { 1, 2 }, alta["VariableDependiente"].Select(x => (int)x["IdVar"]));
+            Assert.Equal(new[] { "3-1", "3-2", "3-4" }, alta["HipotesisDepAlta"][0]["Dependencia"].Select(x => (string)x["Posicion"]));
             var v = Vars(a);
             Assert.Equal(new[] { true, true, false, false }, v.Take(4).Select(x => (bool)x["VarPoder"]));
             Assert.Equal("Alta 4.2", (string)v[3]["HipotDepAlta_3"][0]["Hipotesis"]);

@@ -556,6 +556,7 @@ namespace ApiSimulators.Controllers
         /// </summary>
         /// <param name="entity">Una variable</param>
         /// <returns></returns>
+        [JwtAuthentication]
         [HttpPost]
         [Route("addsimulation")]
         public object AddSimulation(VarsDataJsonDto entity)
@@ -598,7 +599,7 @@ namespace ApiSimulators.Controllers
                         modelo.DatosVarsJson = jsonVars;
                         modelo.Grupo = entity.Grupo;
                         modelo.PasoId = 1;
-                        modelo.SimuladorId = 1;
+                        modelo.SimuladorId = entity.Simulador;
 
                         _prospectivaBl.InsertarVariables(modelo);
 
@@ -638,7 +639,7 @@ namespace ApiSimulators.Controllers
             }
             catch (Exception e)
             {
-                return e;
+                throw new Exception(e.Message);
             }
         }
 
@@ -1411,7 +1412,6 @@ namespace ApiSimulators.Controllers
                     // Guarda el get de las variables a las que influye las variables seleccionadas
                     string max = "0";
                     listVarsConflicto.Add(variables[i]);
-                    ListValoresDependientes.Clear();
                     ListValoresDependientes = variables[i].Dependencia;
                     List<MatrizDeImpactos> MaxIgualInflu = new List<MatrizDeImpactos>();
                     int defaultItem = 9 - i;
