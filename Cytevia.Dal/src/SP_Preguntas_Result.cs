@@ -16,7 +16,7 @@ namespace Cytevia.Dal
         public System.DateTime Fecha_Creacion { get; set; }
         public Nullable<System.DateTime> Fecha_Actualizacion { get; set; }
         public bool Estado { get; set; }
-        public int ID1 { get; set; }
+        public Nullable<int> ID1 { get; set; }
         /// <summary>
         /// This is null when the question has no option joined to it.
         /// </summary>
@@ -25,11 +25,11 @@ namespace Cytevia.Dal
         /// <summary>
         /// Correcta marks the right option. Several rows share the same question ID.
         /// </summary>
-        public bool Correcta { get; set; }
-        public int Orden { get; set; }
+        public Nullable<bool> Correcta { get; set; }
+        public Nullable<int> Orden { get; set; }
         public string Creado_Por1 { get; set; }
-        public System.DateTime Fecha_Creacion1 { get; set; }
+        public Nullable<System.DateTime> Fecha_Creacion1 { get; set; }
         public Nullable<System.DateTime> Fecha_Actualizacion1 { get; set; }
-        public bool Estado1 { get; set; }
+        public Nullable<bool> Estado1 { get; set; }
     }
 }

@@ -14,11 +14,8 @@ namespace Cytevia.Dal
         public Nullable<double> Periodo3 { get; set; }
         public Nullable<double> Periodo4 { get; set; }
         public Nullable<double> Periodo5 { get; set; }
-        /// <summary>
-        /// The types of CreadoPor and CreadoEn are as the procedure declares them.
-        /// </summary>
-        public System.DateTime CreadoPor { get; set; }
-        public string CreadoEn { get; set; }
+        public string CreadoPor { get; set; }
+        public System.DateTime CreadoEn { get; set; }
         public Nullable<System.DateTime> ModificadoEn { get; set; }
         public string ModificadoPor { get; set; }
     }
