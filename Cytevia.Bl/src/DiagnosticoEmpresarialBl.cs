@@ -181,7 +181,7 @@ namespace Cytevia.Bl
         {
             var topRanking = entityDiagnostico.Tipos.First(x => x.Id == idTipo).TopRanking;
             var step = new MatrizDto();
-            step = entityDiagnostico.Matrices.FirstOrDefault(m => m.IdTipo == idTipo);
+            step = entityDiagnostico.Matrices.FirstOrDefault(m => m.IdTipo == idTipo) ?? step;
             var validStep = false;
             // The saved matrix is reused only once the user is past the step that saves it: past
             // step 7 for type 4, past step 8 otherwise. Before that, the matrix is rebuilt from
@@ -192,9 +192,8 @@ namespace Cytevia.Bl
                 validStep = paso > 8;
 
             var factores = new List<FactorDiagnosticoDto>();
-            // This dereferences step without a null check, so a type with no matrix in Matrices
-            // throws here instead of reaching the rebuild.
-            if (step.MatrizTop.Factores == null || step.MatrizTop.Factores.Count == 0 || !validStep)
+            // A type with no matrix in Matrices is rebuilt.
+            if (step.MatrizTop?.Factores == null || step.MatrizTop.Factores.Count == 0 || !validStep)
             {
                 if (idTipo == 3)
                     factores = entityDiagnostico.DataDiagnostico.Where(x => (new int[] { 1, 2 }).Contains(x.IdTipo) && x.RankingCompuesto > 0).ToList();
@@ -213,22 +212,22 @@ namespace Cytevia.Bl
                     var matrizTop = new SubMatrizDto();
                     var matrizBottom = new SubMatrizDto();
                     // This takes one factor per distinct Dofa value, sorted in descending order.
-                    // Index 0 becomes the top sub-matrix and index 1 the bottom one, so at least
-                    // two distinct Dofa values are needed or indexing 1 throws.
+                    // Index 0 becomes the top sub-matrix and index 1 the bottom one, which stays
+                    // empty when all factors share one Dofa value.
                     List<FactorDiagnosticoDto> constDofas = factores.GroupBy(x => x.Dofa).Select(gr => gr.First()).OrderByDescending(d => d.Dofa).ToList();
-                    matrizTop.Dofa = constDofas[0].Dofa; matrizBottom.Dofa = constDofas[1].Dofa;
+                    matrizTop.Dofa = constDofas[0].Dofa; matrizBottom.Dofa = constDofas.ElementAtOrDefault(1)?.Dofa;
                     if (idTipo == 3)
                     {
                         // Type 3 picks the best factors by the lowest RankingCompuesto; the other
                         // types use the lowest Ranking. Each half keeps at most TopRanking factors
                         // for the type.
                         matrizTop.Factores = factores.Where(t => t.Dofa == constDofas[0].Dofa).OrderBy(rc => rc.RankingCompuesto).Take(topRanking).ToList();
-                        matrizBottom.Factores = factores.Where(t => t.Dofa == constDofas[1].Dofa).OrderBy(rc => rc.RankingCompuesto).Take(topRanking).ToList();
+                        matrizBottom.Factores = factores.Where(t => t.Dofa == constDofas.ElementAtOrDefault(1)?.Dofa).OrderBy(rc => rc.RankingCompuesto).Take(topRanking).ToList();
                     }
                     else
                     {
                         matrizTop.Factores = factores.Where(t => t.Dofa == constDofas[0].Dofa).OrderBy(r => r.Ranking).Take(topRanking).ToList();
-                        matrizBottom.Factores = factores.Where(t => t.Dofa == constDofas[1].Dofa).OrderBy(r => r.Ranking).Take(topRanking).ToList();
+                        matrizBottom.Factores = factores.Where(t => t.Dofa == constDofas.ElementAtOrDefault(1)?.Dofa).OrderBy(r => r.Ranking).Take(topRanking).ToList();
                     }
                     step.MatrizTop = matrizTop;
                     step.MatrizBottom = matrizBottom;

@@ -74,6 +74,9 @@ namespace Cytevia.Tests
             Assert.Equal("Ya se encuentra registrado este factor crítico", (string)Save(t, 1, new { FactorDiagnosticoDto = Factor(1, "2", "Inflación alta", "4", "3") })["Texto"]);
             Assert.Equal(0, (int)Save(t, 1, new { FactorDiagnosticoDto = Factor(1, "2", "Otro", "4", "3", 0, 9) })["Valor"]);
             Assert.Equal("[1, 2]", Stored("est2", "$.DataDiagnostico[*].IdVar"));
+            Assert.True((bool)Save(t, 4, new { ListFactorDiagnosticoDto = new[] { Factor(2, "9", "Clientes concentrados", "4", "2", 1) } }));
+            var matriz = Api.Get(Url + "getmatrix?idSimulator=20&idType=2", t);
+            Assert.Equal(new object[] { "Amenaza", 0 }, new object[] { (string)matriz["MatrizTop"]["Dofa"], matriz["MatrizBottom"]["Factores"].Count() });
         }
 
         [Fact]
