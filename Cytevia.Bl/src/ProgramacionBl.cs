@@ -102,7 +102,7 @@ namespace Cytevia.Bl
                         // PreguntasSeleccionadas needs at least nivelMaximo * pruebaMaxima
                         // entries, and every pair needs at least one question, or the indexing
                         // below throws.
-                        var rn = new Random();
+                        var rn = new Random(Guid.NewGuid().GetHashCode());
                         var random = rn.Next(0, preguntas.Count);
                         programacionCompleta.PreguntasSeleccionadas[contador].ID = preguntas[random];
                         contador++;
