@@ -84,9 +84,9 @@ namespace Cytevia.Bl
         /// <returns></returns>
         public List<JugadaGrupoDto> SelectDates(string idGroup, int idSimulator)
         {
-            // Every play of the group is loaded, then filtered in memory. IdJugada is compared
-            // against the simulator id, so only that simulator's plays are returned.
-            return _playDal.SelectJugadaGrupo(idGroup).Where(x => x.IdJugada == idSimulator).ToList();
+            // Every play of the group is loaded, then filtered in memory to the simulator's plays.
+            var jugadas = _playDal.SelectListJugada(idSimulator).Select(j => j.Id).ToList();
+            return _playDal.SelectJugadaGrupo(idGroup).Where(x => jugadas.Contains(x.IdJugada)).ToList();
         }
 
         /// <summary>
