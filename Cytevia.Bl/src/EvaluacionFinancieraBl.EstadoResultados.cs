@@ -569,11 +569,11 @@ namespace Cytevia.Bl
                     {
                         Id = Evaluacion.GFinancieros.ToNumber(),
                         Nombre = Evaluacion.GFinancieros.ToEnumMemberAttrValue(),
-                        Periodo1 =evalFinancieraRefDto.ListDeuda.First().ListCondicionDeuda[0].Interes,
-                        Periodo2 =evalFinancieraRefDto.ListDeuda.First().ListCondicionDeuda[1].Interes,
-                        Periodo3 =evalFinancieraRefDto.ListDeuda.First().ListCondicionDeuda[2].Interes,
-                        Periodo4 =evalFinancieraRefDto.ListDeuda.First().ListCondicionDeuda[3].Interes,
-                        Periodo5 =evalFinancieraRefDto.ListDeuda.First().ListCondicionDeuda[4].Interes
+                        Periodo1 =evalFinancieraRefDto.ListDeuda?.FirstOrDefault()?.ListCondicionDeuda?.ElementAtOrDefault(0)?.Interes ?? 0,
+                        Periodo2 =evalFinancieraRefDto.ListDeuda?.FirstOrDefault()?.ListCondicionDeuda?.ElementAtOrDefault(1)?.Interes ?? 0,
+                        Periodo3 =evalFinancieraRefDto.ListDeuda?.FirstOrDefault()?.ListCondicionDeuda?.ElementAtOrDefault(2)?.Interes ?? 0,
+                        Periodo4 =evalFinancieraRefDto.ListDeuda?.FirstOrDefault()?.ListCondicionDeuda?.ElementAtOrDefault(3)?.Interes ?? 0,
+                        Periodo5 =evalFinancieraRefDto.ListDeuda?.FirstOrDefault()?.ListCondicionDeuda?.ElementAtOrDefault(4)?.Interes ?? 0
 
                         
                     });

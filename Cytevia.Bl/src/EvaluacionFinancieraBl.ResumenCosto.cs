@@ -56,7 +56,7 @@ namespace Cytevia.Bl
                             var costoFijoUnidad = Math.Round(costoGastoFijoTotalPorUnidad.Value);
                             if (jsonEvaluacionFinanciera.EscenarioPesimista?.PorcentajeCostoVariable != null)
                             {
-                                Convert.ToDouble(jsonEvaluacionFinanciera.EscenarioPesimista.PorcentajeCostoVariable.Where(x => x.Id == item.IdProducto).FirstOrDefault().Porcentaje);
+                                Convert.ToDouble(jsonEvaluacionFinanciera.EscenarioPesimista.PorcentajeCostoVariable.Where(x => x.Id == item.IdProducto).FirstOrDefault()?.Porcentaje);
                             }
                             // The variable cost per unit comes from the saved summary item. The
                             // scenario percentage read above does not change it.
@@ -98,7 +98,7 @@ namespace Cytevia.Bl
                             var costoFijoUnidad = Math.Round(costoGastoFijoTotalPorUnidad.Value);
                             if (jsonEvaluacionFinanciera.EscenarioOptimista?.PorcentajeCostoVariable != null)
                             {
-                                Convert.ToDouble(jsonEvaluacionFinanciera.EscenarioOptimista.PorcentajeCostoVariable.Where(x => x.Id == item.IdProducto).FirstOrDefault().Porcentaje);
+                                Convert.ToDouble(jsonEvaluacionFinanciera.EscenarioOptimista.PorcentajeCostoVariable.Where(x => x.Id == item.IdProducto).FirstOrDefault()?.Porcentaje);
                             }
 
                             double totalCostos = item.CostoVariableUnidad + costoFijoUnidad;
