@@ -40,7 +40,7 @@ namespace Cytevia.Bl.JuegoGerencialFinanciero
                     // number of 0 gives index -1, which throws.
                     estudiante.VentaLocalAcumulada = estResultados.VentaLocal[actualPlay - 1] + estimacionVentas.VentaReal[0] * jugada[actualPlay - 1].Marketing.PrecioVentaLocal.ValorJugada;
                     estudiante.InversionPublicidad = estudiante.VentaLocalAcumulada * jugada.Select(x => x.Marketing.InversionPublicidad.ValorJugada).Average();
-                    estudiante.InversionInnovacion = estResultados.InvestigacionDesarrollo[actualPlay - 1] + totalJugadas.Select(x => x.Marketing.InversionPublicidad.ValorJugada).Average();
+                    estudiante.InversionInnovacion = estResultados.InvestigacionDesarrollo[actualPlay - 1] + totalJugadas.Select(x => x.ProduccionLogistica.InversionInnovacionProducto.ValorJugada).Average();
                     estudiante.InversionCalidad = estResultados.InversionCalidad[actualPlay - 1] + totalJugadas.Select(x => x.ProduccionLogistica.InversionCalidadProducto.ValorJugada).Average();
                     estudiante.InversionComision = estudiante.VentaLocalAcumulada * jugada.Select(x => x.Marketing.ComisionVendedores.ValorJugada).Average();
                     estudiante.CapacitacionTalento = estResultados.CapacitacionTalentoHumano[actualPlay - 1] + totalJugadas.Select(x => x.TalentoHumano.Capacitacion).Average();
